@@ -4,7 +4,7 @@ namespace MacMBoxExport
     /// Maps mailbox folder names between English and one interface language at a time. Matching is
     /// by suffix, so a name that carries a path or prefix still matches on its last part.
     /// </summary>
-    public class FolderNameLocalizer
+    public partial class FolderNameLocalizer
     {
         /// <summary>
         /// Runs in two passes. The first pass may overwrite the caller's strText, through ref, with

@@ -25,7 +25,7 @@ using Microsoft.Graph;
 using Microsoft.Identity.Client;
 using Mono.Data.Sqlite;
 using NReco.Csv;
-using Application = Microsoft.Graph.Application;
+using Application = Microsoft.Graph.Models.Application;
 
 using MailMessage = Aspose.Email.MailMessage;
 using Attachment = Aspose.Email.Attachment;

@@ -254,6 +254,7 @@ namespace MacMBoxExport
                         // because the worker must not read the text fields itself.
                         Tab1PortG = Tab1Port.StringValue.Trim();
                         Tab1HostG = Tab1Host.StringValue.Trim();
+                        ReadWindowChoices();
 
                         var worker = new System.ComponentModel.BackgroundWorker();
                         worker.DoWork += new System.ComponentModel.DoWorkEventHandler(BatchMode_Thread);

@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using MailBee.ImapMail;
+using Aspose.Email.Storage.Mbox;
+
+namespace MacMBoxExport
+{
+    /// <summary>
+    /// The batch modes: each account of the dialog's list is logged in, recorded in the backup
+    /// history and exported folder by folder through retry.
+    /// </summary>
+    public partial class ViewController
+    {
+        public void BatchMode_Thread(object sender, DoWorkEventArgs e)
+        {
+            StopFlag = false;
+            bIAmAdminFlagS = true;
+            Tab1SourceHost = Tab1HostG;
+            int.TryParse(Tab1PortG, out Tab1SourcePort);
+            BeginInvokeOnMainThread(() => { DisableStartBackupButton(); DisableAuthButton(); });
+            foreach (string[] account in BatchAccounts)
+            {
+                if (StopFlag)
+                    break;
+                Tab1SourceEmail = account[0];
+                Tab1SourcePass = account[1];
+                ExportAccount();
+            }
+            BeginInvokeOnMainThread(() =>
+            {
+                EnableStartBackupButton();
+                EnableAuthButton();
+                SetFocusOnStartButton();
+                ShowAlert("Batch mode completed", BatchAccounts.Count + " account(s) processed");
+            });
+        }
+
+        /// <summary>Exports the account in Tab1SourceEmail, then writes its summary and waits for the window.</summary>
+        void ExportAccount()
+        {
+            strUserEmail = Tab1SourceEmail;
+            iTotConvertedEmailsCount = iTotFailedEmailsCount = iTotFoldersSkippedCount = iTotAttDeletedCount = 0;
+            Progress = IntermediateProgress = 0;
+            while (!CheckForInternetConnection1())
+            {
+                Connection1AlertResponse = 0;
+                BeginInvokeOnMainThread(() => { Connection1Alert(); });
+                while (Connection1AlertResponse != 1)
+                    Thread.Sleep(ConstantsDll.ONHUDL);
+                if (!Connection1AlertFlag)
+                    return;
+            }
+
+            Imap imap = null;
+            try
+            {
+                Constants.class1Obj.Tab1NextThread_LoginForLib2(ref imap, Tab1SourceEmail, Tab1SourcePass, Tab1SourceHost, Tab1SourcePort, selectedSource);
+            }
+            catch (Exception ee)
+            {
+                LogDll.WriteErrorLog(" " + string.Format(ConstantsDll.TWELVE, ee) + " in VC.EA01");
+                LogDll.WriteLog("Login failed for " + strUserEmail);
+                return;
+            }
+
+            var root = new RootTableRecord { source = Tab1SourceHost, sEmail = strUserEmail, dest = Tab2ComboTitle + " " + DFP, dEmail = IMAPEmailDest, uid = Environment.UserName };
+            try
+            {
+                root.ip = GetIP();
+            }
+            catch (Exception ee)
+            {
+                LogDll.WriteErrorLog(" " + string.Format(ConstantsDll.TWELVE, ee) + " in VC.EA02");
+                root.ip = "";
+            }
+            root.users.Add(strUserEmail);
+            CreateRowinRootTable(root);
+            string userTable = "";
+            if (!GetUserTableName(strUserEmail, ref userTable))
+                LogDll.WriteErrorLog(" no backup history for " + strUserEmail + " in VC.EA03");
+
+            var c = Constants.class1Obj;
+            c.StartAccount(imap.DownloadFolders().Select(f => f.Name).ToList());
+            curFolderList = c.inputListFin.Select(f => strUserEmail + ConstantsDll.TEN + f).ToList();
+            ProgressValue = c.inputListFin.Count == 0 ? 100 : 100.0 / c.inputListFin.Count;
+            LogDll.WriteLog("Source : " + strUserEmail + " on " + Tab1SourceHost);
+            LogDll.WriteLog("Export type : " + Tab2ComboTitle);
+
+            for (int index = 0; index < c.inputListFin.Count && !StopFlag; index++)
+            {
+                iForIndex = index;
+                string folder = c.inputListFin[index];
+                try
+                {
+                    PrepareFolderOutputs(index);
+                    imap.SelectFolder(folder);
+                }
+                catch (Exception ee)
+                {
+                    LogDll.WriteErrorLog(" " + string.Format(ConstantsDll.TWELVE, ee) + " in VC.EA04");
+                    iTotFoldersSkippedCount++;
+                    continue;
+                }
+                int total = imap.MessageCount;
+                c.TotEMailsPerFolderCountList[index] = total;
+                var record = new FolderTableRecord { uName = strUserEmail, fName = folder, uidValidity = (int)imap.UidValidity, uidNext = (int)imap.UidNext };
+                int lastID = 0;
+                CreateRowInFolderTable(record, ref lastID);
+                // Every message after the resume point counts as failed until retry exports it.
+                FailedList = Enumerable.Range(lastID + 1, Math.Max(0, total - lastID)).ToList();
+                c.FailedEMailsPerFolderCountList[index] = FailedList.Count;
+                iTotFailedEmailsCount += FailedList.Count;
+                iTotalMessages = total;
+                retry(imap, folder, 0);
+                FailedList = new List<int>(NewFailedList);
+                retry(imap, folder, c.ConvertedEMailsPerFolderCountList[index]);
+                CloseFolderOutputs(index);
+
+                bool stopped = StopFlag || (strProductType == ConstantsDll.TWOFIVE && iTotConvertedEmailsCount >= 25);
+                record.lastEmailReadID = stopped ? lastID + c.ConvertedEMailsPerFolderCountList[index] : total;
+                record.status = stopped ? 0 : 1;
+                UpdateFolderTable(record);
+                UpdateLog(this, new DoWorkEventArgs(new ThreadParam("", index, 0)));
+            }
+            try
+            {
+                imap.Disconnect();
+            }
+            catch (Exception)
+            {
+            }
+            MainThreadCompleteFlag = 0;
+            MainThreadCompleteProc();
+            while (MainThreadCompleteFlag != 2)
+                Thread.Sleep(ConstantsDll.ONHUDL);
+        }
+
+        /// <summary>Makes the folder, file or writer that one folder's messages go to.</summary>
+        void PrepareFolderOutputs(int index)
+        {
+            var c = Constants.class1Obj;
+            string target = DFP + ConstantsDll.TEN + curFolderList[index];
+            if (iExportType == 4)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                c.inputListFinMBOXFileInfo[index] = new MboxStorageWriter(target + ".mbox", false);
+            }
+            else if (iExportType == 8)
+            {
+                // Thunderbird keeps a folder's subfolders in "<name>.sbd" beside its mbox file.
+                string file = DFP + ConstantsDll.TEN + strUserEmail + ConstantsDll.TEN + c.inputListFin[index].Replace("/", ".sbd/");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                c.inputListFinTBFileInfo[index] = new MboxStorageWriter(file, false);
+            }
+            else
+            {
+                Directory.CreateDirectory(target);
+            }
+        }
+
+        void CloseFolderOutputs(int index)
+        {
+            var c = Constants.class1Obj;
+            (c.inputListFinMBOXFileInfo[index] as IDisposable)?.Dispose();
+            (c.inputListFinTBFileInfo[index] as IDisposable)?.Dispose();
+        }
+
+        public void Tab2StartBackupClickBatchMode()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Tab2MailBeeLogin()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+#!/usr/bin/env bash
+# Installs what the program and its tests need on Debian and starts the servers they use.
+set -e
+cd "$(dirname "$0")/.."
+packages="libmono-sqlite4.0-cil libsqlite3-dev sqlite3 dovecot-imapd fonts-dejavu-core"
+if ! dpkg -s $packages >/dev/null 2>&1; then
+    apt-get update -qq
+    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $packages >/dev/null
+fi

@@ -1,0 +1,50 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MacMBoxExport.Tests
+{
+    /// <summary>Starts the built program as a user would and feeds it window actions on standard input.</summary>
+    public static class ProgramRun
+    {
+        /// <summary>A fresh home folder, so that each run has its own config file and logs.</summary>
+        public static string NewHome()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "mbx-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            return home;
+        }
+
+        /// <summary>Runs the program with the given lines as its input and returns what it printed.</summary>
+        public static string Run(string home, params string[] lines)
+        {
+            var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "MacMBoxExport.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.Environment["HOME"] = home;
+            info.Environment.Remove("XDG_CONFIG_HOME");
+            using (var process = Process.Start(info))
+            {
+                process.StandardInput.Write(string.Join("\n", lines) + "\n");
+                process.StandardInput.Close();
+                var error = process.StandardError.ReadToEndAsync();
+                string output = process.StandardOutput.ReadToEnd();
+                if (!process.WaitForExit(300000))
+                    process.Kill();
+                return output + error.Result;
+            }
+        }
+
+        /// <summary>The program's log files under a home folder given to Run.</summary>
+        public static string Log(string home, string name = "MacMBoxExport.log")
+        {
+            string path = Path.Combine(home, ".config", "MacMBoxExport", name);
+            return File.Exists(path) ? File.ReadAllText(path) : "";
+        }
+    }
+}
