@@ -35,9 +35,19 @@ namespace MailBee.ImapMail
         /// <summary>Every folder of the account that can hold messages, by full name.</summary>
         public List<Folder> DownloadFolders()
         {
-            var root = client.GetFolder(client.PersonalNamespaces[0]);
-            return root.GetSubfolders(true).Where(f => !f.Attributes.HasFlag(FolderAttributes.NoSelect))
-                .Select(f => new Folder { Name = f.FullName }).ToList();
+            var folders = new List<Folder>();
+            AddFolders(client.GetFolder(client.PersonalNamespaces[0]), folders);
+            return folders;
+        }
+
+        static void AddFolders(IMailFolder parent, List<Folder> folders)
+        {
+            foreach (var folder in parent.GetSubfolders(false))
+            {
+                if (!folder.Attributes.HasFlag(FolderAttributes.NoSelect))
+                    folders.Add(new Folder { Name = folder.FullName });
+                AddFolders(folder, folders);
+            }
         }
 
         public void SelectFolder(string name)

@@ -7,3 +7,9 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $packages >/dev/null
 fi
+bash stubs/imap/start.sh
+pkill -f "stubs/server.py" 2>/dev/null || true
+nohup python3 stubs/server.py 8085 >/tmp/mbx-server.log 2>&1 &
+mkdir -p /Users/exampleuser/Projects/DB
+[ -f /Users/exampleuser/Projects/DB/Backup.db ] || sqlite3 /Users/exampleuser/Projects/DB/Backup.db < 002_MacMBoxExport/Backup.sql
+sleep 1

@@ -28,6 +28,7 @@ namespace MacMBoxExport.Tests
             };
             info.Environment["HOME"] = home;
             info.Environment.Remove("XDG_CONFIG_HOME");
+            info.Environment["http_proxy"] = "http://127.0.0.1:8085";
             using (var process = Process.Start(info))
             {
                 process.StandardInput.Write(string.Join("\n", lines) + "\n");
@@ -38,6 +39,18 @@ namespace MacMBoxExport.Tests
                     process.Kill();
                 return output + error.Result;
             }
+        }
+
+        /// <summary>
+        /// Exports the accounts ("email,password" rows) from the seed IMAP server through the source
+        /// batch dialog to the destination type and folder, then waits for the run to end.
+        /// </summary>
+        public static string Export(string home, string type, string dest, params string[] accounts)
+        {
+            string csv = Path.Combine(home, "accounts.csv");
+            File.WriteAllLines(csv, accounts);
+            return Run(home, "set Tab1Host 127.0.0.1", "set Tab1Port 10143", "set Tab2Combo " + type, "set Tab2DestPath " + dest,
+                "segue BatchModeDlg", "set CsvPath " + csv, "click StartButton", "wait Batch mode completed", "quit");
         }
 
         /// <summary>The program's log files under a home folder given to Run.</summary>

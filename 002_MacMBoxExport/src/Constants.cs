@@ -15,7 +15,7 @@ namespace MacMBoxExport
         public static List<string> inputListFinFID = new List<string>();
 
         /// <summary>The program's own folder: its config file and its logs.</summary>
-        public static readonly string AppFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "MacMBoxExport");
+        public static readonly string AppFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "MacMBoxExport");
 
         public const string FOLDER_FILTER = "displayName eq '";
         public const string MSG_STR_1 = " ";

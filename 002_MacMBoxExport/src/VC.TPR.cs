@@ -195,9 +195,7 @@ namespace MacMBoxExport
 					// Every exporter below works on the Aspose MailMessage.
 					MemoryStream tempStream = new MemoryStream();
 					mm.SaveMessage(tempStream);
-					// The stream is passed on without being rewound to position 0 after
-					// SaveMessage. The behaviour here depends on how MailMessage.Load reads a
-					// stream whose position is at the end.
+					tempStream.Position = 0;
 					mailMessage = MailMessage.Load(tempStream);
 					if (mailMessage == null)
 					{

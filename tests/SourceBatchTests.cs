@@ -1,0 +1,81 @@
+using System.IO;
+using System.Linq;
+using MimeKit;
+using Mono.Data.Sqlite;
+using Xunit;
+
+namespace MacMBoxExport.Tests
+{
+    public class SourceBatchTests
+    {
+        readonly string home = ProgramRun.NewHome();
+        string Dest => Path.Combine(home, "out");
+
+        [Fact]
+        public void AnAccountIsExportedToEmlFilesWithItsFoldersAndRecordedInTheHistory()
+        {
+            string output = ProgramRun.Export(home, "EML", Dest, "user1@example.com,pass1");
+
+            Assert.Contains("Alert: Export completed | user1@example.com: 5 converted, 0 failed", output);
+            string account = Path.Combine(Dest, "user1@example.com");
+            Assert.Equal(new[] { "Notes attached.eml", "Quarterly report.eml", "Welcome aboard.eml" },
+                Directory.GetFiles(Path.Combine(account, "INBOX")).Select(Path.GetFileName).OrderBy(n => n));
+            var notes = MimeMessage.Load(Path.Combine(account, "INBOX", "Notes attached.eml"));
+            Assert.Equal("carol@example.net", notes.From.Mailboxes.Single().Address);
+            Assert.Contains("notes from Friday", notes.TextBody);
+            var attachment = (MimePart)notes.Attachments.Single();
+            using (var text = new MemoryStream())
+            {
+                attachment.Content.DecodeTo(text);
+                Assert.Equal("Item one\nItem two\n", System.Text.Encoding.UTF8.GetString(text.ToArray()));
+            }
+            Assert.Contains("Sales grew", MimeMessage.Load(Path.Combine(account, "INBOX", "Quarterly report.eml")).HtmlBody);
+            Assert.True(File.Exists(Path.Combine(account, "Work", "Projects", "Project plan.eml")));
+
+            string log = ProgramRun.Log(home);
+            Assert.Contains("Total Folders Processed :3/3", log);
+            Assert.Contains("Total Messages Converted : 5", log);
+            Assert.Contains("Total Messages Failed : 0", log);
+            using (var db = new SqliteConnection("Data Source=/Users/exampleuser/Projects/DB/Backup.db"))
+            {
+                db.Open();
+                var command = db.CreateCommand();
+                command.CommandText = "SELECT COUNT(*) FROM FolderTable JOIN UserTable ON FolderTable.FKey = UserTable.IndexP JOIN RootTable ON UserTable.FKey = RootTable.IndexP WHERE RootTable.Dest = @Dest AND LastSeq = 3 AND FolderName = 'INBOX'";
+                command.Parameters.AddWithValue("@Dest", "EML " + Dest);
+                Assert.Equal(1L, command.ExecuteScalar());
+            }
+        }
+
+        [Fact]
+        public void ASecondRunResumesAfterWhatTheFirstExported()
+        {
+            ProgramRun.Export(home, "MBOX", Dest, "user2@example.com,pass2");
+            string inbox = Path.Combine(Dest, "user2@example.com", "INBOX.mbox");
+            Assert.Equal(2, File.ReadAllLines(inbox).Count(l => l.StartsWith("From ")));
+
+            string output = ProgramRun.Export(home, "MBOX", Dest, "user2@example.com,pass2");
+
+            Assert.Contains("Alert: Export completed | user2@example.com: 0 converted, 0 failed", output);
+        }
+
+        [Fact]
+        public void TheDemoExportsNoMoreThanTwentyFiveMessages()
+        {
+            string output = ProgramRun.Export(home, "EML", Dest, "bulk@example.com,pass3");
+
+            Assert.Contains("Title: " + ConstantsDll.PRODUCTNAMEDEMO, output);
+            Assert.Equal(25, Directory.GetFiles(Path.Combine(Dest, "bulk@example.com", "INBOX")).Length);
+        }
+
+        [Fact]
+        public void AFailedLoginIsLoggedAndTheRunGoesOnToTheNextAccount()
+        {
+            string output = ProgramRun.Export(home, "EML", Dest, "user1@example.com,wrong", "user2@example.com,pass2");
+
+            Assert.Contains("Login failed for user1@example.com", ProgramRun.Log(home));
+            Assert.Contains("AuthenticationException", ProgramRun.Log(home, "MacMBoxExportError.log"));
+            Assert.Contains("Alert: Export completed | user2@example.com: 3 converted, 0 failed", output);
+            Assert.False(Directory.Exists(Path.Combine(Dest, "user1@example.com")));
+        }
+    }
+}
