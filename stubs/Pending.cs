@@ -1,5 +1,5 @@
-// Stand-ins for the outside libraries whose work later issues deliver: Aspose.Email's PST store and
-// IMAP client, Aspose.Words, iText and Dropbox. Until then their members throw.
+// Stand-ins for the outside libraries whose work later issues deliver: Aspose.Email's PST store,
+// Aspose.Words, iText and Dropbox. Until then their members throw.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,14 +9,6 @@ namespace Aspose.Email.Storage.Pst
     public class FolderInfo
     {
         public void AddMessage(Aspose.Email.Mapi.MapiMessage message) => throw new NotImplementedException();
-    }
-}
-
-namespace Aspose.Email.Clients.Imap
-{
-    public class ImapClient
-    {
-        public void AppendMessages(string folder, IEnumerable<MailMessage> messages) => throw new NotImplementedException();
     }
 }
 

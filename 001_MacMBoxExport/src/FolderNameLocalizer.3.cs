@@ -79,5 +79,15 @@ namespace MacMBoxExport
                 name = name.Replace(bad, '_');
             return name.Trim();
         }
+
+        /// <summary>Whether the IMAP destinations take the message: at most 25 MB.</summary>
+        public bool TwoFive(Aspose.Email.MailMessage message)
+        {
+            using (var stream = new MemoryStream())
+            {
+                message.Save(stream, Aspose.Email.SaveOptions.DefaultEml);
+                return stream.Length <= 25 * 1024 * 1024;
+            }
+        }
     }
 }

@@ -28,7 +28,6 @@ namespace MacMBoxExport
         public void CreateOLMFile(string folder, string olmPath) => throw new NotImplementedException();
         public string GetCSVStringFromEmail(MapiMessage mapiMessage, MailMessage message, string attachmentFolder) => throw new NotImplementedException();
         public bool CheckMessageSave(MailMessage message, bool byDate, DateTime from, DateTime to, bool bySender, string sender, bool c13, bool c14, bool c15, bool c16, bool c17, bool c18, string subject, double size, int sizeUnit) => throw new NotImplementedException();
-        public bool TwoFive(MailMessage message) => throw new NotImplementedException();
         public bool RefreshAdminTok() => throw new NotImplementedException();
         public Task<Microsoft.Graph.Models.ContactCollectionResponse> GetContactsFromFolders(string folderId) => throw new NotImplementedException();
         public Task<Microsoft.Graph.Models.EventCollectionResponse> GetCalendarsFromFolders(string folderId) => throw new NotImplementedException();

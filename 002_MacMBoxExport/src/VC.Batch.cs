@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using MailBee.ImapMail;
+using Aspose.Email.Clients.Imap;
 using Aspose.Email.Storage.Mbox;
 
 namespace MacMBoxExport
@@ -28,6 +29,14 @@ namespace MacMBoxExport
                     break;
                 Tab1SourceEmail = account[0];
                 Tab1SourcePass = account[1];
+                if (account.Length == 4)
+                {
+                    // The destination batch mode's rows name the account to append to.
+                    IMAPEmailDest = account[2];
+                    IMAPPassDest = account[3];
+                    if (!Tab2MailBeeLogin())
+                        continue;
+                }
                 ExportAccount();
             }
             BeginInvokeOnMainThread(() =>
@@ -144,7 +153,20 @@ namespace MacMBoxExport
         {
             var c = Constants.class1Obj;
             string target = DFP + ConstantsDll.TEN + curFolderList[index];
-            if (iExportType == 4)
+            if (iExportType >= 13)
+            {
+                IMAPDestPath = DFP.Length > 0 ? DFP + ConstantsDll.TEN + c.inputListFin[index] : c.inputListFin[index];
+                try
+                {
+                    if (!imapClientDest.ExistFolder(IMAPDestPath))
+                        imapClientDest.CreateFolder(IMAPDestPath);
+                }
+                catch (Exception ee)
+                {
+                    LogDll.WriteErrorLog(" " + string.Format(ConstantsDll.TWELVE, ee) + " in VC.PFO01");
+                }
+            }
+            else if (iExportType == 4)
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
                 c.inputListFinMBOXFileInfo[index] = new MboxStorageWriter(target + ".mbox", false);
@@ -169,14 +191,33 @@ namespace MacMBoxExport
             (c.inputListFinTBFileInfo[index] as IDisposable)?.Dispose();
         }
 
+        /// <summary>Starts the destination batch mode: the window's choices are read here, on the main thread.</summary>
         public void Tab2StartBackupClickBatchMode()
         {
-            throw new NotImplementedException();
+            Tab1PortG = Tab1Port.StringValue.Trim();
+            Tab1HostG = Tab1Host.StringValue.Trim();
+            ReadWindowChoices();
+            var worker = new BackgroundWorker();
+            worker.DoWork += new DoWorkEventHandler(BatchMode_Thread);
+            worker.RunWorkerAsync();
         }
 
-        public void Tab2MailBeeLogin()
+        /// <summary>Logs in to the destination server as IMAPEmailDest; a failure is logged and gives false.</summary>
+        public bool Tab2MailBeeLogin()
         {
-            throw new NotImplementedException();
+            try
+            {
+                imapClientDest?.Dispose();
+                imapClientDest = new ImapClient(IMAPHostDest, int.Parse(IMAPPortDest), IMAPEmailDest, IMAPPassDest);
+                return true;
+            }
+            catch (Exception ee)
+            {
+                LogDll.WriteErrorLog(" " + string.Format(ConstantsDll.TWELVE, ee) + " in VC.T2MBL01");
+                LogDll.WriteLog("Login failed for " + IMAPEmailDest);
+                imapClientDest = null;
+                return false;
+            }
         }
     }
 }

@@ -1346,10 +1346,7 @@ namespace MacMBoxExport
 												}
 												if (flag)
 												{
-													// The single MailMessage is cast to
-													// IEnumerable<MailMessage>, so this works only if
-													// that type implements the interface.
-													imapClientDest.AppendMessages(IMAPDestPath, (IEnumerable<MailMessage>)mailMessage);
+													imapClientDest.AppendMessage(IMAPDestPath, mailMessage);
 
 													try
 													{

@@ -57,7 +57,7 @@ namespace MacMBoxExport
 
         // The IMAP destination of types 13 to 19 and 23.
         ImapClient imapClientDest;
-        string IMAPDestPath = "", IMAPEmailDest = "", IMAPPortDest = "";
+        string IMAPDestPath = "", IMAPEmailDest = "", IMAPPortDest = "", IMAPHostDest = "", IMAPPassDest = "";
 
         volatile int IMAPAppendAlertReturnFlag;
         volatile int Connection1AlertResponse;
@@ -82,6 +82,8 @@ namespace MacMBoxExport
             iExportType = title == DestinationTitles.Length - 1 ? 23 : title;
             DFP = Tab2DestPath.StringValue.Trim();
             strCloud = AuthCombo.StringValue.Trim();
+            IMAPHostDest = Tab2IMAPHost.StringValue.Trim();
+            IMAPPortDest = Tab2IMAPPort.StringValue.Trim();
         }
 
         void SetWindowTitle(string title)

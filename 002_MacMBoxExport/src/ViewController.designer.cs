@@ -25,6 +25,12 @@ namespace MacMBoxExport
         NSTextField Tab2DestPath { get; set; }
 
         [Outlet]
+        NSTextField Tab2IMAPHost { get; set; }
+
+        [Outlet]
+        NSTextField Tab2IMAPPort { get; set; }
+
+        [Outlet]
         NSButton Tab2StartBackup { get; set; }
 
         [Outlet]
