@@ -1,16 +1,7 @@
-// Stand-ins for the outside libraries whose work later issues deliver: Aspose.Email's PST store,
-// Aspose.Words, iText and Dropbox. Until then their members throw.
+// Stand-ins for the outside libraries whose work later issues deliver: Aspose.Words, iText and Dropbox. Until then their members throw.
 using System;
 using System.Collections.Generic;
 using System.IO;
-
-namespace Aspose.Email.Storage.Pst
-{
-    public class FolderInfo
-    {
-        public void AddMessage(Aspose.Email.Mapi.MapiMessage message) => throw new NotImplementedException();
-    }
-}
 
 namespace Aspose.Words
 {

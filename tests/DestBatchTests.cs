@@ -43,7 +43,7 @@ namespace MacMBoxExport.Tests
         public void AFailedAppendGoesThroughTheAppendAlertAndCountsAsFailed()
         {
             // The destination refuses a folder name that begins with "~".
-            string output = Copy("~refused");
+            string output = Copy("~refused" + System.Guid.NewGuid().ToString("N"));
 
             Assert.Contains("Alert: Export completed | user1@example.com: 0 converted", output);
             Assert.Equal(5, ProgramRun.Log(home, "MacMBoxExportError.log").Split("in VC.TPR92").Length - 1);

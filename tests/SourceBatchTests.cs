@@ -77,5 +77,20 @@ namespace MacMBoxExport.Tests
             Assert.Contains("Alert: Export completed | user2@example.com: 3 converted, 0 failed", output);
             Assert.False(Directory.Exists(Path.Combine(Dest, "user1@example.com")));
         }
+
+        [Fact]
+        public void APstExportHoldsEveryFolderWithItsMessages()
+        {
+            string output = ProgramRun.Export(home, "PST", Dest, "user1@example.com,pass1");
+
+            Assert.Contains("Alert: Export completed | user1@example.com: 5 converted, 0 failed", output);
+            using (var pst = System.IO.Compression.ZipFile.OpenRead(Path.Combine(Dest, "user1@example.com.pst")))
+            {
+                Assert.Equal(new[] { "INBOX/", "INBOX/1.eml", "INBOX/2.eml", "INBOX/3.eml", "Work/", "Work/1.eml", "Work/Projects/", "Work/Projects/1.eml" },
+                    pst.Entries.Select(e => e.FullName).OrderBy(n => n, System.StringComparer.Ordinal));
+                using (var stream = pst.GetEntry("Work/Projects/1.eml").Open())
+                    Assert.Equal("Project plan", MimeMessage.Load(stream).Subject);
+            }
+        }
     }
 }

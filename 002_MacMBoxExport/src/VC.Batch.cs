@@ -7,6 +7,7 @@ using System.Threading;
 using MailBee.ImapMail;
 using Aspose.Email.Clients.Imap;
 using Aspose.Email.Storage.Mbox;
+using Aspose.Email.Storage.Pst;
 
 namespace MacMBoxExport
 {
@@ -16,6 +17,8 @@ namespace MacMBoxExport
     /// </summary>
     public partial class ViewController
     {
+        PersonalStorage pstStore;
+
         public void BatchMode_Thread(object sender, DoWorkEventArgs e)
         {
             StopFlag = false;
@@ -129,12 +132,15 @@ namespace MacMBoxExport
                 retry(imap, folder, c.ConvertedEMailsPerFolderCountList[index]);
                 CloseFolderOutputs(index);
 
-                bool stopped = StopFlag || (strProductType == ConstantsDll.TWOFIVE && iTotConvertedEmailsCount >= 25);
-                record.lastEmailReadID = stopped ? lastID + c.ConvertedEMailsPerFolderCountList[index] : total;
-                record.status = stopped ? 0 : 1;
+                // The resume point passes every message only when none failed or was left by a stop.
+                bool unfinished = StopFlag || (strProductType == ConstantsDll.TWOFIVE && iTotConvertedEmailsCount >= 25) || c.FailedEMailsPerFolderCountList[index] > 0;
+                record.lastEmailReadID = unfinished ? lastID + c.ConvertedEMailsPerFolderCountList[index] : total;
+                record.status = unfinished ? 0 : 1;
                 UpdateFolderTable(record);
                 UpdateLog(this, new DoWorkEventArgs(new ThreadParam("", index, 0)));
             }
+            pstStore?.Dispose();
+            pstStore = null;
             try
             {
                 imap.Disconnect();
@@ -165,6 +171,19 @@ namespace MacMBoxExport
                 {
                     LogDll.WriteErrorLog(" " + string.Format(ConstantsDll.TWELVE, ee) + " in VC.PFO01");
                 }
+            }
+            else if (iExportType == 0)
+            {
+                // A subfolder goes into its parent's PST folder, which comes before it in the list.
+                string folder = c.inputListFin[index];
+                int slash = folder.LastIndexOf('/');
+                if (pstStore == null)
+                {
+                    Directory.CreateDirectory(DFP);
+                    pstStore = PersonalStorage.Create(DFP + ConstantsDll.TEN + strUserEmail + ".pst", FileFormatVersion.Unicode);
+                }
+                FolderInfo parent = slash < 0 ? pstStore.RootFolder : c.inputListFinPSTFolderInfo[c.inputListFin.IndexOf(folder.Substring(0, slash))];
+                c.inputListFinPSTFolderInfo[index] = parent.AddSubFolder(folder.Substring(slash + 1));
             }
             else if (iExportType == 4)
             {
