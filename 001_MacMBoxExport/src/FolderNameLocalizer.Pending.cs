@@ -1,11 +1,10 @@
 using System;
-using System.Threading.Tasks;
 using Aspose.Email;
 using Aspose.Email.Mapi;
 
 namespace MacMBoxExport
 {
-    // The helpers whose work later issues deliver (the other export types and the Graph fetchers).
+    // The helpers whose work later issues deliver (the other export types).
     public partial class FolderNameLocalizer
     {
         public string strContentsDll = "";
@@ -28,9 +27,5 @@ namespace MacMBoxExport
         public void CreateOLMFile(string folder, string olmPath) => throw new NotImplementedException();
         public string GetCSVStringFromEmail(MapiMessage mapiMessage, MailMessage message, string attachmentFolder) => throw new NotImplementedException();
         public bool CheckMessageSave(MailMessage message, bool byDate, DateTime from, DateTime to, bool bySender, string sender, bool c13, bool c14, bool c15, bool c16, bool c17, bool c18, string subject, double size, int sizeUnit) => throw new NotImplementedException();
-        public bool RefreshAdminTok() => throw new NotImplementedException();
-        public Task<Microsoft.Graph.Models.ContactCollectionResponse> GetContactsFromFolders(string folderId) => throw new NotImplementedException();
-        public Task<Microsoft.Graph.Models.EventCollectionResponse> GetCalendarsFromFolders(string folderId) => throw new NotImplementedException();
-        public Task<Microsoft.Graph.Models.MessageCollectionResponse> GetMailFromFolders(string folderId) => throw new NotImplementedException();
     }
 }

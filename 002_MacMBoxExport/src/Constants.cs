@@ -40,7 +40,8 @@ namespace MacMBoxExport
     public static class ConstantsDll
     {
         public static GraphServiceClient graphClient;
-        public static string tenantId, clientId, clientSecret;
+        // The Graph application's sign-in and the mailbox that the Graph helpers read.
+        public static string tenantId, clientId, clientSecret, userId;
 
         public const string PRODUCTNAMEDEMO = "MacMBoxExport - Demo";
         public const string STANDARD_PRODUCTNAME = "MacMBoxExport Standard";
