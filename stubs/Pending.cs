@@ -1,4 +1,4 @@
-// Stand-ins for the outside libraries whose work later issues deliver: Aspose.Words, iText and Dropbox. Until then their members throw.
+// Stand-ins for the outside libraries whose work later issues deliver: Aspose.Words and iText. Until then their members throw.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,9 +77,4 @@ namespace iText.Layout
     {
         public Document(Kernel.Pdf.PdfDocument document) { }
     }
-}
-
-namespace Dropbox.Api
-{
-    public class DropboxClient { }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -29,6 +30,8 @@ namespace MacMBoxExport.Tests
             info.Environment["HOME"] = home;
             info.Environment.Remove("XDG_CONFIG_HOME");
             info.Environment["http_proxy"] = "http://127.0.0.1:8085";
+            info.Environment["MBX_DROPBOX_DIR"] = Path.Combine(home, "dropbox");
+            info.Environment["MBX_GDRIVE_DIR"] = Path.Combine(home, "gdrive");
             using (var process = Process.Start(info))
             {
                 process.StandardInput.Write(string.Join("\n", lines) + "\n");
@@ -43,14 +46,16 @@ namespace MacMBoxExport.Tests
 
         /// <summary>
         /// Exports the accounts ("email,password" rows) from the seed IMAP server through the source
-        /// batch dialog to the destination type and folder, then waits for the run to end.
+        /// batch dialog to the destination type and folder, then waits for the run to end. Rows that
+        /// begin with "set " are further window settings.
         /// </summary>
         public static string Export(string home, string type, string dest, params string[] accounts)
         {
             string csv = Path.Combine(home, "accounts.csv");
-            File.WriteAllLines(csv, accounts);
-            return Run(home, "set Tab1Host 127.0.0.1", "set Tab1Port 10143", "set Tab2Combo " + type, "set Tab2DestPath " + dest,
-                "segue BatchModeDlg", "set CsvPath " + csv, "click StartButton", "wait Batch mode completed", "quit");
+            File.WriteAllLines(csv, accounts.Where(a => !a.StartsWith("set ")));
+            return Run(home, new[] { "set Tab1Host 127.0.0.1", "set Tab1Port 10143", "set Tab2Combo " + type, "set Tab2DestPath " + dest }
+                .Concat(accounts.Where(a => a.StartsWith("set ")))
+                .Concat(new[] { "segue BatchModeDlg", "set CsvPath " + csv, "click StartButton", "wait Batch mode completed", "quit" }).ToArray());
         }
 
         /// <summary>The program's log files under a home folder given to Run.</summary>

@@ -92,5 +92,19 @@ namespace MacMBoxExport.Tests
                     Assert.Equal("Project plan", MimeMessage.Load(stream).Subject);
             }
         }
+
+        [Theory]
+        [InlineData("Dropbox", "dropbox")]
+        [InlineData("Google Drive", "gdrive")]
+        public void TheExportIsUploadedToTheChosenCloudWithItsFolders(string cloud, string cloudFolder)
+        {
+            ProgramRun.Export(home, "EML", Dest, "user1@example.com,pass1", "set AuthCombo " + cloud);
+
+            string uploaded = Path.Combine(home, cloudFolder, "out");
+            var exported = Directory.GetFiles(Dest, "*", SearchOption.AllDirectories).Select(f => Path.GetRelativePath(Dest, f)).OrderBy(f => f);
+            Assert.Equal(5, exported.Count());
+            Assert.Equal(exported, Directory.GetFiles(uploaded, "*", SearchOption.AllDirectories).Select(f => Path.GetRelativePath(uploaded, f)).OrderBy(f => f));
+            Assert.Contains("Uploaded to " + cloud + " : 5 file(s)", ProgramRun.Log(home));
+        }
     }
 }

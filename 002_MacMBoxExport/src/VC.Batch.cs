@@ -42,6 +42,15 @@ namespace MacMBoxExport
                 }
                 ExportAccount();
             }
+            if (Array.IndexOf(CloudTitles, strCloud) >= 0 && iExportType < 13)
+            {
+                // The upload runs on its own thread; it clears bIsThreadRunning when it ends.
+                DropBoxImplDll.LocalFolder = GoogleDriveAPIV3Dll.LocalFolder = DFP;
+                bIsThreadRunning = true;
+                new Thread(strCloud == CloudTitles[0] ? ThreadDPUpload : (ThreadStart)ThreadGDUpload).Start();
+                while (bIsThreadRunning)
+                    Thread.Sleep(ConstantsDll.ONHUDL);
+            }
             BeginInvokeOnMainThread(() =>
             {
                 EnableStartBackupButton();
