@@ -66,15 +66,21 @@ namespace MacMBoxExport
             imap.Login(email, password);
         }
 
+        /// <summary>The naming conventions, at their SelectedNamingCon.</summary>
+        public static readonly string[] NamingConventions = { "Subject", "Date + Subject", "From + Subject", "Date + From + Subject" };
+
         /// <summary>
-        /// A file name for the message by the naming convention: 0 (the default) its subject, or the
-        /// count when it has none. Characters a file name can't hold become "_".
+        /// A file name for the message by the naming convention (NamingConventions), its parts
+        /// joined by ConstantsDll.NINE; the count stands for a missing subject. Characters a file
+        /// name can't hold become "_".
         /// </summary>
         public string GetSavingName(Aspose.Email.Mapi.MapiMessage mapiMessage, Aspose.Email.MailMessage mailMessage, int count, int namingConvention)
         {
-            string name = mailMessage.Subject;
-            if (string.IsNullOrWhiteSpace(name))
-                return count.ToString();
+            string name = string.IsNullOrWhiteSpace(mailMessage.Subject) ? count.ToString() : mailMessage.Subject;
+            if (namingConvention == 2 || namingConvention == 3)
+                name = mailMessage.From.Address + ConstantsDll.NINE + name;
+            if (namingConvention == 1 || namingConvention == 3)
+                name = mailMessage.Date.ToString("yyyy-MM-dd") + ConstantsDll.NINE + name;
             foreach (char bad in Path.GetInvalidFileNameChars().Concat(new[] { ':', '\\', '*', '?', '"', '<', '>', '|' }))
                 name = name.Replace(bad, '_');
             return name.Trim();

@@ -194,6 +194,17 @@ namespace MacMBoxExport
                 FolderInfo parent = slash < 0 ? pstStore.RootFolder : c.inputListFinPSTFolderInfo[c.inputListFin.IndexOf(folder.Substring(0, slash))];
                 c.inputListFinPSTFolderInfo[index] = parent.AddSubFolder(folder.Substring(slash + 1));
             }
+            else if (iExportType == 7)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                strCsvFileName = c.inputListFinCSVFolderInfo[index] = target + ".csv";
+                c.inputListFinCSVAttFolderInfo[index] = target + "_attachments";
+            }
+            else if (iExportType == 9)
+            {
+                c.inputListFinOLMFolderInfo[index] = DFP + ConstantsDll.TEN + strUserEmail + "/Local/com.microsoft.__Messages/" + c.inputListFin[index];
+                Directory.CreateDirectory(c.inputListFinOLMFolderInfo[index]);
+            }
             else if (iExportType == 4)
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(target));

@@ -70,6 +70,10 @@ namespace MacMBoxExport
                 Tab2Combo.AddItem(title);
             foreach (string cloud in CloudTitles)
                 AuthCombo.Add(new NSString(cloud));
+            foreach (string convention in FolderNameLocalizer.NamingConventions)
+                Tab2NamingCombo.AddItem(convention);
+            Tab3SizeUnit.AddItem("KB");
+            Tab3SizeUnit.AddItem("MB");
             XButton.Hidden = true;
             PostActivation();
         }
@@ -84,6 +88,23 @@ namespace MacMBoxExport
             strCloud = AuthCombo.StringValue.Trim();
             IMAPHostDest = Tab2IMAPHost.StringValue.Trim();
             IMAPPortDest = Tab2IMAPPort.StringValue.Trim();
+            SelectedNamingCon = Array.IndexOf(FolderNameLocalizer.NamingConventions, Tab2NamingCombo.TitleOfSelectedItem);
+            Func<NSButton, bool> on = box => box.State == NSCellStateValue.On;
+            T3C1 = on(Tab3Check1);
+            T3C11 = on(Tab3Check11);
+            T3C12 = on(Tab3Check12);
+            T3C13 = on(Tab3Check13);
+            T3C14 = on(Tab3Check14);
+            T3C15 = on(Tab3Check15);
+            T3C16 = on(Tab3Check16);
+            T3C17 = on(Tab3Check17);
+            T3C18 = on(Tab3Check18);
+            nsDate1 = DateTime.TryParse(Tab3Date1.StringValue, out DateTime from) ? from : DateTime.MinValue;
+            nsDate2 = DateTime.TryParse(Tab3Date2.StringValue, out DateTime to) ? to : DateTime.MaxValue;
+            strFromCtrl = Tab3From.StringValue.Trim();
+            strSubCtrl = Tab3Subject.StringValue.Trim();
+            double.TryParse(Tab3Size.StringValue, out dTab3Check1SizeCheckDouble);
+            iTab3Check1SizeCheckType = Tab3SizeUnit.TitleOfSelectedItem == "MB" ? 1 : 0;
         }
 
         void SetWindowTitle(string title)

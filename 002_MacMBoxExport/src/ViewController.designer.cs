@@ -34,6 +34,54 @@ namespace MacMBoxExport
         NSButton Tab2StartBackup { get; set; }
 
         [Outlet]
+        NSPopUpButton Tab2NamingCombo { get; set; }
+
+        [Outlet]
+        NSButton Tab3Check1 { get; set; }
+
+        [Outlet]
+        NSButton Tab3Check11 { get; set; }
+
+        [Outlet]
+        NSButton Tab3Check12 { get; set; }
+
+        [Outlet]
+        NSButton Tab3Check13 { get; set; }
+
+        [Outlet]
+        NSButton Tab3Check14 { get; set; }
+
+        [Outlet]
+        NSButton Tab3Check15 { get; set; }
+
+        [Outlet]
+        NSButton Tab3Check16 { get; set; }
+
+        [Outlet]
+        NSButton Tab3Check17 { get; set; }
+
+        [Outlet]
+        NSButton Tab3Check18 { get; set; }
+
+        [Outlet]
+        NSTextField Tab3Date1 { get; set; }
+
+        [Outlet]
+        NSTextField Tab3Date2 { get; set; }
+
+        [Outlet]
+        NSTextField Tab3From { get; set; }
+
+        [Outlet]
+        NSTextField Tab3Subject { get; set; }
+
+        [Outlet]
+        NSTextField Tab3Size { get; set; }
+
+        [Outlet]
+        NSPopUpButton Tab3SizeUnit { get; set; }
+
+        [Outlet]
         NSButton DestPopupAuth { get; set; }
 
         [Outlet]
