@@ -19,11 +19,9 @@ namespace MacMBoxExport.Tests
 
         public ExportTypesFixture()
         {
-            string csv = Path.Combine(Home, "accounts.csv");
-            File.WriteAllText(csv, "user1@example.com,pass1\n");
+            File.WriteAllText(Path.Combine(Home, "accounts.csv"), "user1@example.com,pass1\n");
             var lines = new List<string> { "set Tab1Host 127.0.0.1", "set Tab1Port 10143" };
-            void Job(string type, string folder) => lines.AddRange(new[] { "set Tab2Combo " + type, "set Tab2DestPath " + Path.Combine(Home, folder),
-                "segue BatchModeDlg", "set CsvPath " + csv, "click StartButton", "wait Batch mode completed" });
+            void Job(string type, string folder) => lines.AddRange(ProgramRun.Job(Home, type, folder));
             foreach (string type in Types)
                 Job(type, type);
             lines.Add("set Tab2NamingCombo Date + From + Subject");

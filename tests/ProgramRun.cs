@@ -58,6 +58,10 @@ namespace MacMBoxExport.Tests
                 .Concat(new[] { "segue BatchModeDlg", "set CsvPath " + csv, "click StartButton", "wait Batch mode completed", "quit" }).ToArray());
         }
 
+        /// <summary>The window actions of one source batch export of the accounts in home/accounts.csv.</summary>
+        public static string[] Job(string home, string type, string folder) => new[] { "set Tab2Combo " + type, "set Tab2DestPath " + Path.Combine(home, folder),
+            "segue BatchModeDlg", "set CsvPath " + Path.Combine(home, "accounts.csv"), "click StartButton", "wait Batch mode completed" };
+
         /// <summary>The program's log files under a home folder given to Run.</summary>
         public static string Log(string home, string name = "MacMBoxExport.log")
         {

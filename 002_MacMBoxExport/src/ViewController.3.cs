@@ -90,6 +90,7 @@ namespace MacMBoxExport
             IMAPPortDest = Tab2IMAPPort.StringValue.Trim();
             SelectedNamingCon = Array.IndexOf(FolderNameLocalizer.NamingConventions, Tab2NamingCombo.TitleOfSelectedItem);
             Func<NSButton, bool> on = box => box.State == NSCellStateValue.On;
+            bPDFFlag = on(Tab2PdfImages);
             T3C1 = on(Tab3Check1);
             T3C11 = on(Tab3Check11);
             T3C12 = on(Tab3Check12);

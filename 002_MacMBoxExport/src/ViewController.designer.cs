@@ -37,6 +37,9 @@ namespace MacMBoxExport
         NSPopUpButton Tab2NamingCombo { get; set; }
 
         [Outlet]
+        NSButton Tab2PdfImages { get; set; }
+
+        [Outlet]
         NSButton Tab3Check1 { get; set; }
 
         [Outlet]

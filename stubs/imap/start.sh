@@ -11,6 +11,7 @@ user1@example.com:{PLAIN}pass1
 user2@example.com:{PLAIN}pass2
 bulk@example.com:{PLAIN}pass3
 dest@example.com:{PLAIN}pass4
+long@example.com:{PLAIN}pass5
 USERS
 cat > $dir/dovecot.conf <<CONF
 protocols = imap
@@ -166,6 +167,16 @@ Content-Type: text/plain; charset=utf-8
 Bulk body $i.
 MSG
 done
+seed long@example.com INBOX <<MSG
+From: Grace <grace@example.org>
+To: long@example.com
+Subject: Tracking link
+Date: Tue, 05 Dec 2023 15:00:00 +0000
+Message-ID: <link@example.org>
+Content-Type: text/plain; charset=utf-8
+
+Follow your parcel at https://track.example.org/$(printf 'a%.0s' $(seq 1 200)) until Friday.
+MSG
 mkdir -p $dir/mail/dest@example.com/cur $dir/mail/dest@example.com/new $dir/mail/dest@example.com/tmp
 chown -R mail:mail $dir/mail
 dovecot -c $dir/dovecot.conf
