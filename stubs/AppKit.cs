@@ -74,7 +74,6 @@ namespace AppKit
         public void SelectItem(nint index) => selected = (int)index;
         public void SelectItem(string title) => selected = items.IndexOf(title);
         public string TitleOfSelectedItem => selected >= 0 ? items[selected] : null;
-        public string[] ItemTitles => items.ToArray();
         public override string StringValue { get => TitleOfSelectedItem ?? ""; set => SelectItem(value); }
     }
 
@@ -90,7 +89,6 @@ namespace AppKit
         public NSViewController PresentingViewController { get; internal set; }
         public virtual void ViewDidLoad() { }
         public virtual void PrepareForSegue(NSStoryboardSegue segue, NSObject sender) { }
-        public void PerformSegue(string identifier, NSObject sender) => NSApplication.PerformSegue(this, identifier);
         public void DismissViewController(NSViewController controller) => NSApplication.Dismiss(controller);
     }
 
@@ -228,10 +226,19 @@ namespace AppKit
         {
             for (int i = shown.Count - 1; i >= 0; i--)
             {
-                var property = shown[i].GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                var property = Outlets(shown[i].GetType()).FirstOrDefault(p => p.Name == name);
                 if (property != null && property.GetValue(shown[i]) is NSControl control) return control;
             }
             return null;
+        }
+
+        /// <summary>The outlets of a controller class and of the classes it derives from.</summary>
+        static IEnumerable<PropertyInfo> Outlets(Type type)
+        {
+            for (; type != null; type = type.BaseType)
+                foreach (var property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (property.GetCustomAttribute<OutletAttribute>() != null)
+                        yield return property;
         }
 
         internal static void PerformSegue(NSViewController source, string identifier)
@@ -246,8 +253,8 @@ namespace AppKit
         /// <summary>Creates each null outlet's control, as the storyboard would, then loads the view.</summary>
         internal static void Show(NSViewController controller)
         {
-            foreach (var property in controller.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (property.GetCustomAttribute<OutletAttribute>() != null && property.GetValue(controller) == null)
+            foreach (var property in Outlets(controller.GetType()))
+                if (property.GetValue(controller) == null)
                     property.SetValue(controller, Activator.CreateInstance(property.PropertyType));
             shown.Add(controller);
             controller.ViewDidLoad();

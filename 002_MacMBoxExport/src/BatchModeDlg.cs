@@ -9,7 +9,7 @@ namespace MacMBoxExport
 {
     /// <summary>
     /// The source batch dialog: a CSV file of "email,password" rows. Start hands the accounts to the
-    /// window and raises StartProcessing; Cancel raises OffTab1CheckBox.
+    /// window that showed it and raises StartProcessing; Cancel raises OffTab1CheckBox.
     /// </summary>
     public class BatchModeDlg : NSViewController
     {
@@ -26,15 +26,18 @@ namespace MacMBoxExport
         [Outlet]
         NSButton CancelButton { get; set; }
 
+        /// <summary>The fields of a row.</summary>
+        protected virtual int Fields => 2;
+
         public override void ViewDidLoad()
         {
             base.ViewDidLoad();
             StartButton.Activated += (s, e) =>
             {
-                List<string[]> accounts = ReadAccounts(CsvPath.StringValue.Trim(), 2);
+                List<string[]> accounts = ReadAccounts(CsvPath.StringValue.Trim(), Fields);
                 if (accounts == null)
                     return;
-                Presentor.BatchAccounts = accounts;
+                ((ViewController)PresentingViewController).BatchAccounts = accounts;
                 DismissViewController(this);
                 StartProcessing?.Invoke(this, EventArgs.Empty);
             };
@@ -46,7 +49,7 @@ namespace MacMBoxExport
         }
 
         /// <summary>The rows of the CSV file that have the given number of fields and begin with an email; null, after an alert, when it can't be read.</summary>
-        internal static List<string[]> ReadAccounts(string path, int fields)
+        static List<string[]> ReadAccounts(string path, int fields)
         {
             try
             {
