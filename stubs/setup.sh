@@ -9,7 +9,7 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
 fi
 bash stubs/imap/start.sh
 pkill -f "stubs/server.py" 2>/dev/null || true
-nohup python3 stubs/server.py 8085 >/tmp/mbx-server.log 2>&1 &
+nohup python3 stubs/server.py 8085 </dev/null >/tmp/mbx-server.log 2>&1 &
 mkdir -p /Users/exampleuser/Projects/DB
 [ -f /Users/exampleuser/Projects/DB/Backup.db ] || sqlite3 /Users/exampleuser/Projects/DB/Backup.db < 002_MacMBoxExport/Backup.sql
 sleep 1

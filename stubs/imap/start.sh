@@ -179,4 +179,5 @@ Follow your parcel at https://track.example.org/$(printf 'a%.0s' $(seq 1 200)) u
 MSG
 mkdir -p $dir/mail/dest@example.com/cur $dir/mail/dest@example.com/new $dir/mail/dest@example.com/tmp
 chown -R mail:mail $dir/mail
-dovecot -c $dir/dovecot.conf
+# The daemon keeps no standard stream of the caller, so that a pipe reading this script ends with it.
+dovecot -c $dir/dovecot.conf </dev/null >$dir/start.log 2>&1 || { cat $dir/start.log; exit 1; }
