@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace MacMBoxExport.Tests
@@ -23,39 +23,39 @@ namespace MacMBoxExport.Tests
         }
 
         [Fact]
-        public void ANestedPathGivesTheIdOfItsLastFolder()
+        public async Task ANestedPathGivesTheIdOfItsLastFolder()
         {
-            Assert.Equal("inbox-projects-2024", helper.CreateFolder("Inbox/Projects/2024", User).Result);
-            Assert.Equal("inbox-o-brien", helper.CreateFolder("Inbox/O'Brien", User).Result);
+            Assert.Equal("inbox-projects-2024", await helper.CreateFolder("Inbox/Projects/2024", User));
+            Assert.Equal("inbox-o-brien", await helper.CreateFolder("Inbox/O'Brien", User));
         }
 
         [Fact]
-        public void AMissingSegmentGivesNull()
+        public async Task AMissingSegmentGivesNull()
         {
-            Assert.Null(helper.CreateFolder("Inbox/Nowhere/2024", User).Result);
+            Assert.Null(await helper.CreateFolder("Inbox/Nowhere/2024", User)));
         }
 
         [Fact]
-        public void AnExpiredTokenIsRefreshedAndTheLookupTriedAgain()
+        public async Task AnExpiredTokenIsRefreshedAndTheLookupTriedAgain()
         {
-            Thread.Sleep(TimeSpan.FromSeconds(6));
-            Assert.Equal("inbox-projects-2024", helper.CreateFolder("Inbox/Projects/2024", User).Result);
+            await Task.Delay(TimeSpan.FromSeconds(6));
+            Assert.Equal("inbox-projects-2024", await helper.CreateFolder("Inbox/Projects/2024", User));
         }
 
         [Fact]
-        public void ARefreshThatFailsGivesNull()
+        public async Task ARefreshThatFailsGivesNull()
         {
             ConstantsDll.clientSecret = "wrong";
-            Thread.Sleep(TimeSpan.FromSeconds(6));
-            Assert.Null(helper.CreateFolder("Inbox/Projects/2024", User).Result);
+            await Task.Delay(TimeSpan.FromSeconds(6));
+            Assert.Null(await helper.CreateFolder("Inbox/Projects/2024", User)));
         }
 
         [Fact]
-        public void TheFetchersReturnTheFoldersItems()
+        public async Task TheFetchersReturnTheFoldersItems()
         {
-            Assert.Equal(new[] { "Kick-off agenda", "Budget approved" }, helper.GetMailFromFolders("inbox-projects-2024").Result.Value.Select(m => m.Subject));
-            Assert.Equal("Alice Example", helper.GetContactsFromFolders("contacts").Result.Value.Single().DisplayName);
-            Assert.Equal("Weekly standup", helper.GetCalendarsFromFolders("calendar").Result.Value.Single().Subject);
+            Assert.Equal(new[] { "Kick-off agenda", "Budget approved" }, (await helper.GetMailFromFolders("inbox-projects-2024")).Value.Select(m => m.Subject));
+            Assert.Equal("Alice Example", (await helper.GetContactsFromFolders("contacts")).Value.Single().DisplayName);
+            Assert.Equal("Weekly standup", (await helper.GetCalendarsFromFolders("calendar")).Value.Single().Subject);
         }
     }
 }

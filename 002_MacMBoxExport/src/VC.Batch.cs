@@ -66,16 +66,6 @@ namespace MacMBoxExport
             strUserEmail = Tab1SourceEmail;
             iTotConvertedEmailsCount = iTotFailedEmailsCount = iTotFoldersSkippedCount = iTotAttDeletedCount = 0;
             Progress = IntermediateProgress = 0;
-            while (!CheckForInternetConnection1())
-            {
-                Connection1AlertResponse = 0;
-                BeginInvokeOnMainThread(() => { Connection1Alert(); });
-                while (Connection1AlertResponse != 1)
-                    Thread.Sleep(ConstantsDll.ONHUDL);
-                if (!Connection1AlertFlag)
-                    return;
-            }
-
             Imap imap = null;
             try
             {
