@@ -32,7 +32,7 @@ namespace MacMBoxExport.Tests
         [Fact]
         public async Task AMissingSegmentGivesNull()
         {
-            Assert.Null(await helper.CreateFolder("Inbox/Nowhere/2024", User)));
+            Assert.Null(await helper.CreateFolder("Inbox/Nowhere/2024", User));
         }
 
         [Fact]
@@ -47,7 +47,7 @@ namespace MacMBoxExport.Tests
         {
             ConstantsDll.clientSecret = "wrong";
             await Task.Delay(TimeSpan.FromSeconds(6));
-            Assert.Null(await helper.CreateFolder("Inbox/Projects/2024", User)));
+            Assert.Null(await helper.CreateFolder("Inbox/Projects/2024", User));
         }
 
         [Fact]
