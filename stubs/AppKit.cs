@@ -216,7 +216,7 @@ namespace AppKit
             if (control == null) { Console.Error.WriteLine("No control named " + name); return; }
             if (verb == "click") control.PerformClick();
             else if (verb == "set" && control is NSPopUpButton popUp) popUp.SelectItem(value);
-            else if (verb == "set" && control is NSButton button && !(control is NSPopUpButton))
+            else if (verb == "set" && control is NSButton button)
                 button.State = value == "on" ? NSCellStateValue.On : NSCellStateValue.Off;
             else if (verb == "set") control.StringValue = value;
         }

@@ -20,8 +20,6 @@ namespace MacMBoxExport
             ConstantsDll.MI, ConstantsDll.SG, ConstantsDll.FOS, ConstantsDll.MH, ConstantsDll.NINETEEN, ConstantsDll.TENEIGHTEEN, ConstantsDll.TENSEVENTEEN, ConstantsDll.TWENTY };
         static readonly string[] CloudTitles = { "Dropbox", "Google Drive" };
 
-        public ViewController() { }
-
         int iExportType;
         string DFP;
         string strProductType;
