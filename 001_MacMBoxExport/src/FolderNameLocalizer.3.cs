@@ -89,11 +89,7 @@ namespace MacMBoxExport
         /// <summary>Whether the IMAP destinations take the message: at most 25 MB.</summary>
         public bool TwoFive(Aspose.Email.MailMessage message)
         {
-            using (var stream = new MemoryStream())
-            {
-                message.Save(stream, Aspose.Email.SaveOptions.DefaultEml);
-                return stream.Length <= 25 * 1024 * 1024;
-            }
+            return MessageSize(message) <= 25 * 1024 * 1024;
         }
     }
 }

@@ -33,6 +33,16 @@ namespace MacMBoxExport
             return path;
         }
 
+        /// <summary>The message's size in bytes, as EML.</summary>
+        static long MessageSize(MailMessage message)
+        {
+            using (var stream = new MemoryStream())
+            {
+                message.Save(stream, SaveOptions.DefaultEml);
+                return stream.Length;
+            }
+        }
+
         /// <summary>A free file name in the folder, for an attachment saved beside a message.</summary>
         static string SaveAttachment(Attachment attachment, string folder)
         {
@@ -149,15 +159,7 @@ namespace MacMBoxExport
         {
             bool senderHas = message.From.ToString().IndexOf(sender, StringComparison.OrdinalIgnoreCase) >= 0;
             bool subjectHas = message.Subject.IndexOf(subject, StringComparison.OrdinalIgnoreCase) >= 0;
-            long bytes = 0;
-            if (c14 || c15)
-            {
-                using (var stream = new MemoryStream())
-                {
-                    message.Save(stream, SaveOptions.DefaultEml);
-                    bytes = stream.Length;
-                }
-            }
+            long bytes = c14 || c15 ? MessageSize(message) : 0;
             double limit = size * (sizeUnit == 1 ? 1024 * 1024 : 1024);
             return (!byDate || (message.Date.Date >= from.Date && message.Date.Date <= to.Date))
                 && (!bySender || senderHas) && (!c17 || !senderHas)
