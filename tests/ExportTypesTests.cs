@@ -55,6 +55,7 @@ namespace MacMBoxExport.Tests
             int length = int.Parse(Encoding.ASCII.GetString(file, 0, newline));
             var message = MimeMessage.Load(new MemoryStream(file, newline + 1, length));
             Assert.Equal("Notes attached", message.Subject);
+            Assert.Equal("notes@example.net", message.MessageId);
             Assert.Equal("notes.txt", message.Attachments.Single().ContentDisposition.FileName);
             Assert.Contains("<key>subject</key>", Encoding.UTF8.GetString(file, newline + 1 + length, file.Length - newline - 1 - length));
         }
@@ -126,6 +127,7 @@ namespace MacMBoxExport.Tests
         public void ASenderFilterLeavesOutTheOtherMessages()
         {
             Assert.Equal(new[] { "Notes attached.eml" }, Directory.GetFiles(run.Inbox("filtered")).Select(Path.GetFileName));
+            Assert.Contains("user1@example.com: 1 converted, 0 failed", run.Output);
             Assert.Empty(Directory.GetFiles(Path.Combine(run.Home, "filtered", "user1@example.com", "Work")));
         }
     }

@@ -10,11 +10,12 @@ namespace MacMBoxExport.Tests
     public class PdfDocxTxtFixture
     {
         public readonly string Home = ProgramRun.NewHome();
+        public readonly string Output;
 
         public PdfDocxTxtFixture()
         {
             System.IO.File.WriteAllText(Path.Combine(Home, "accounts.csv"), "user1@example.com,pass1\nlong@example.com,pass5\n");
-            ProgramRun.Run(Home, new[] { "set Tab1Host 127.0.0.1", "set Tab1Port 10143" }.Concat(ProgramRun.Job(Home, "PDF", "PDF"))
+            Output = ProgramRun.Run(Home, new[] { "set Tab1Host 127.0.0.1", "set Tab1Port 10143" }.Concat(ProgramRun.Job(Home, "PDF", "PDF"))
                 .Concat(ProgramRun.Job(Home, "DOCX", "DOCX")).Concat(ProgramRun.Job(Home, "TXT", "TXT")).Append("quit").ToArray());
         }
 
@@ -46,7 +47,10 @@ namespace MacMBoxExport.Tests
         public void APdfTheFirstConverterCannotLayOutIsWrittenByTheSecond()
         {
             using (var pdf = PdfDocument.Open(run.File("PDF", "long@example.com", "Tracking link.pdf")))
+            {
                 Assert.Contains("Demo: " + ConstantsDll.PRODUCTNAMEDEMO, pdf.GetPage(1).Text);
+                Assert.Contains("Follow your parcel at", string.Join(" ", pdf.GetPages().Select(p => p.Text)));
+            }
             string errors = ProgramRun.Log(run.Home, "MacMBoxExportError.log");
             Assert.Contains("wider than the page", errors);
             Assert.Contains("in VC.TP80", errors);
@@ -54,14 +58,16 @@ namespace MacMBoxExport.Tests
         }
 
         [Fact]
-        public void DocxAndTxtHoldTheMessagesText()
+        public void DocxAndTxtHoldTheMessagesTextAndCountThemConverted()
         {
+            Assert.Equal(3, run.Output.Split("user1@example.com: 5 converted, 0 failed").Length - 1);
             using (var docx = WordprocessingDocument.Open(run.File("DOCX", "user1@example.com", "Quarterly report.docx"), false))
                 Assert.Contains("Sales grew by 12%.", docx.MainDocumentPart.Document.Body.InnerText);
             Assert.False(System.IO.File.Exists(run.File("DOCX", "user1@example.com", "Quarterly report.html")));
             string text = System.IO.File.ReadAllText(run.File("TXT", "user1@example.com", "Welcome aboard.txt"));
             Assert.Contains("Subject: Welcome aboard", text);
             Assert.Contains("Hello and welcome to the team.", text);
+            Assert.False(System.IO.File.Exists(run.File("TXT", "user1@example.com", "Welcome aboard.html")));
         }
     }
 }

@@ -153,7 +153,8 @@ namespace MacMBoxExport
         /// between the two dates, whole days; bySender (T3C12) the sender holds the text; c13 the
         /// subject holds the subject text; c14 at least the size, c15 at most the size (sizeUnit 0
         /// KB, 1 MB); c16 has attachments; c17 the sender does not hold the text; c18 the subject
-        /// does not hold the subject text. Texts are compared ignoring case.
+        /// does not hold the subject text. Texts are compared ignoring case. A message left out is
+        /// counted in FilteredCount.
         /// </summary>
         public bool CheckMessageSave(MailMessage message, bool byDate, DateTime from, DateTime to, bool bySender, string sender, bool c13, bool c14, bool c15, bool c16, bool c17, bool c18, string subject, double size, int sizeUnit)
         {
@@ -161,11 +162,17 @@ namespace MacMBoxExport
             bool subjectHas = message.Subject.IndexOf(subject, StringComparison.OrdinalIgnoreCase) >= 0;
             long bytes = c14 || c15 ? MessageSize(message) : 0;
             double limit = size * (sizeUnit == 1 ? 1024 * 1024 : 1024);
-            return (!byDate || (message.Date.Date >= from.Date && message.Date.Date <= to.Date))
+            bool save = (!byDate || (message.Date.Date >= from.Date && message.Date.Date <= to.Date))
                 && (!bySender || senderHas) && (!c17 || !senderHas)
                 && (!c13 || subjectHas) && (!c18 || !subjectHas)
                 && (!c14 || bytes >= limit) && (!c15 || bytes <= limit)
                 && (!c16 || message.Attachments.Count > 0);
+            if (!save)
+                FilteredCount++;
+            return save;
         }
+
+        /// <summary>The messages that CheckMessageSave left out since the caller last reset it.</summary>
+        public int FilteredCount;
     }
 }

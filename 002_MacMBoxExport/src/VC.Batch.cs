@@ -126,9 +126,13 @@ namespace MacMBoxExport
                 c.FailedEMailsPerFolderCountList[index] = FailedList.Count;
                 iTotFailedEmailsCount += FailedList.Count;
                 iTotalMessages = total;
+                c.FilteredCount = 0;
                 retry(imap, folder, 0);
                 FailedList = new List<int>(NewFailedList);
                 retry(imap, folder, c.ConvertedEMailsPerFolderCountList[index]);
+                // What the filter left out is neither failed nor converted.
+                c.FailedEMailsPerFolderCountList[index] -= c.FilteredCount;
+                iTotFailedEmailsCount -= c.FilteredCount;
                 CloseFolderOutputs(index);
 
                 // The resume point passes every message only when none failed or was left by a stop.

@@ -1048,8 +1048,8 @@ namespace MacMBoxExport
 									Constants.class1Obj.Six(imagesFolder, mapiMessage1, ref Hi, mailMessage, path, ref newBody);
 
 									// htmlFileStream1 is opened over the bytes of newBody and is
-									// used only by the Aspose.Words fallback. The StreamWriter
-									// writes newBody into the same stream a second time.
+									// used only by the Aspose.Words fallback, which rewinds it. The
+									// StreamWriter writes newBody over the same bytes.
 									MemoryStream htmlFileStream1 = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(newBody));
 									try
 									{
@@ -1082,6 +1082,7 @@ namespace MacMBoxExport
 											}
 											Aspose.Words.Loading.HtmlLoadOptions LoadOptions1 = new Aspose.Words.Loading.HtmlLoadOptions();
 											LoadOptions1.ResourceLoadingCallback = new HTMLCallBack();
+											htmlFileStream1.Position = 0;
 											Aspose.Words.Document doc = new Aspose.Words.Document(htmlFileStream1, LoadOptions1);
 											doc.ResourceLoadingCallback = new HTMLCallBack();
 											doc.Save(htmlFilePath, Aspose.Words.SaveFormat.Pdf);
@@ -1468,14 +1469,12 @@ namespace MacMBoxExport
 									int createPSTFileReturnCode = Constants.class1Obj.TwoEight(mapiMessage1, path1, mailMessage, tempFolder, pstFileName);
 									try
 									{
-										// Here success only adds to the converted count, with no
-										// decrement of failed. So a retried message that succeeds
-										// stays counted as failed as well, unlike in the other
-										// branches.
 										if (createPSTFileReturnCode == 0)
 										{
 											try
 											{
+												--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
+												--iTotFailedEmailsCount;
 												List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
 												int index1 = index;
 												int num1 = index1;
@@ -1581,7 +1580,7 @@ namespace MacMBoxExport
 									}
 									string pstFileName = "";
 									// Type 11 follows the same steps as type 10, with TwoNine and
-									// Thirty. The intermediate file at path is not deleted here.
+									// Thirty.
 									Constants.class1Obj.TwoNine(ref pstFileName, path);
 									int createPSTFileReturnCode = Constants.class1Obj.Thirty(mapiMessage1, path1, mailMessage, tempFolder, pstFileName);
 									try
@@ -1590,6 +1589,8 @@ namespace MacMBoxExport
 										{
 											try
 											{
+												--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
+												--iTotFailedEmailsCount;
 												List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
 												int index1 = index;
 												int num1 = index1;
@@ -1637,6 +1638,10 @@ namespace MacMBoxExport
 											string msg2 = string.Format(ConstantsDll.TWELVE, (object)ex2);
 											LogDll.WriteErrorLog(" " + msg2 + " in VC.1.145");
 										}
+									}
+									if (System.IO.File.Exists(path))
+									{
+										System.IO.File.Delete(path);
 									}
 								}
 								catch (Exception ex)

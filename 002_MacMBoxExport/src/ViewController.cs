@@ -35,9 +35,7 @@ namespace MacMBoxExport
                     try
                     {
                         string strA, str1, strSavedFile, okFileName;                        
-                        // hh is the 12-hour clock with no AM/PM, so runs twelve hours apart in the
-                        // same day get the same archive name.
-                        strA = DateTime.Now.ToString("dd-MM-yyyy hh-mm");
+                        strA = DateTime.Now.ToString("dd-MM-yyyy HH-mm");
                         str1 = "Outlook for Mac Archive_" + strA + ".olm";
                         // The admin path works inside a per-user folder under DFP, so the archive
                         // is built from and saved to that user's folder.
@@ -68,7 +66,7 @@ namespace MacMBoxExport
                     try
                     {
                         string strA, str1, strSavedFile;
-                        strA = DateTime.Now.ToString("dd-MM-yyyy hh-mm");
+                        strA = DateTime.Now.ToString("dd-MM-yyyy HH-mm");
                         str1 = "Outlook for Mac Archive_" + strA + ".olm";
                         strSavedFile = DFP + ConstantsDll.TEN + str1;
                         Constants.class1Obj.CreateOLMFile(DFP, strSavedFile);
