@@ -8,8 +8,10 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $packages >/dev/null
 fi
 bash stubs/imap/start.sh
-pkill -f "stubs/server.py" 2>/dev/null || true
+# The web stand-in that the last start began is ended by its pid.
+[ -f /tmp/mbx-server.pid ] && kill "$(cat /tmp/mbx-server.pid)" 2>/dev/null && sleep 1 || true
 nohup python3 stubs/server.py 8085 </dev/null >/tmp/mbx-server.log 2>&1 &
+echo $! > /tmp/mbx-server.pid
 mkdir -p /Users/exampleuser/Projects/DB
 [ -f /Users/exampleuser/Projects/DB/Backup.db ] || sqlite3 /Users/exampleuser/Projects/DB/Backup.db < 002_MacMBoxExport/Backup.sql
 sleep 1
