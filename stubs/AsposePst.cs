@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 
 namespace Aspose.Email.Storage.Pst
 {
@@ -13,13 +14,17 @@ namespace Aspose.Email.Storage.Pst
     {
         readonly ZipArchive archive;
 
-        PersonalStorage(string path)
+        PersonalStorage(ZipArchive archive)
         {
-            archive = ZipFile.Open(path, ZipArchiveMode.Create);
+            this.archive = archive;
             RootFolder = new FolderInfo(archive, "");
         }
 
-        public static PersonalStorage Create(string path, FileFormatVersion version) => new PersonalStorage(path);
+        /// <summary>A new store; an existing file is refused.</summary>
+        public static PersonalStorage Create(string path, FileFormatVersion version) => new PersonalStorage(new ZipArchive(new FileStream(path, FileMode.CreateNew), ZipArchiveMode.Update));
+
+        /// <summary>The existing store at path, to read and add to.</summary>
+        public static PersonalStorage FromFile(string path) => new PersonalStorage(ZipFile.Open(path, ZipArchiveMode.Update));
 
         public FolderInfo RootFolder { get; }
 
@@ -41,6 +46,19 @@ namespace Aspose.Email.Storage.Pst
         {
             var folder = new FolderInfo(archive, path + name + "/");
             lock (archive) archive.CreateEntry(folder.path);
+            return folder;
+        }
+
+        /// <summary>The subfolder of that name, its messages counted, or null when there is none.</summary>
+        public FolderInfo GetSubFolder(string name)
+        {
+            var folder = new FolderInfo(archive, path + name + "/");
+            lock (archive)
+            {
+                if (archive.GetEntry(folder.path) == null)
+                    return null;
+                folder.count = archive.Entries.Count(e => e.FullName.StartsWith(folder.path) && e.FullName.EndsWith(".eml") && e.FullName.IndexOf('/', folder.path.Length) < 0);
+            }
             return folder;
         }
 

@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using MailKit;
+using MailKit.Net.Imap;
 using MimeKit;
 using Mono.Data.Sqlite;
 using Xunit;
@@ -56,6 +58,45 @@ namespace MacMBoxExport.Tests
             string output = ProgramRun.Export(home, "MBOX", Dest, "user2@example.com,pass2");
 
             Assert.Contains("Alert: Export completed | user2@example.com: 0 converted, 0 failed", output);
+        }
+
+        [Fact]
+        public void ASecondRunIntoTheSameFolderKeepsTheFirstRunsMboxAndPstMessages()
+        {
+            File.WriteAllText(Path.Combine(home, "accounts.csv"), "user2@example.com,pass2\n");
+            string[] lines = new[] { "set Tab1Host 127.0.0.1", "set Tab1Port 10143" }.Concat(ProgramRun.Job(home, "MBOX", "out")).Concat(ProgramRun.Job(home, "PST", "out")).Append("quit").ToArray();
+            ProgramRun.Run(home, lines);
+            using (var client = new ImapClient())
+            {
+                client.Connect("127.0.0.1", 10143, MailKit.Security.SecureSocketOptions.None);
+                client.Authenticate("user2@example.com", "pass2");
+                var later = new MimeMessage(new[] { new MailboxAddress("Dan", "dan@example.com") }, new[] { new MailboxAddress("", "user2@example.com") }, "Arrived later", new TextPart("plain") { Text = "New one." });
+                var uid = client.Inbox.Append(new AppendRequest(later)).Value;
+                try
+                {
+                    Assert.Equal(2, ProgramRun.Run(home, lines).Split("user2@example.com: 1 converted, 0 failed").Length - 1);
+                }
+                finally
+                {
+                    client.Inbox.Open(FolderAccess.ReadWrite);
+                    client.Inbox.AddFlags(uid, MessageFlags.Deleted, true);
+                    client.Inbox.Expunge();
+                }
+            }
+            var subjects = new System.Collections.Generic.List<string>();
+            using (var mbox = File.OpenRead(Path.Combine(Dest, "user2@example.com", "INBOX.mbox")))
+            {
+                var parser = new MimeParser(mbox, MimeFormat.Mbox);
+                while (!parser.IsEndOfStream)
+                    subjects.Add(parser.ParseMessage().Subject);
+            }
+            Assert.Equal(new[] { "Invoice 42", "Newsletter", "Arrived later" }, subjects);
+            using (var pst = System.IO.Compression.ZipFile.OpenRead(Path.Combine(Dest, "user2@example.com.pst")))
+            {
+                Assert.Equal(new[] { "Archive/", "Archive/1.eml", "INBOX/", "INBOX/1.eml", "INBOX/2.eml", "INBOX/3.eml" }, pst.Entries.Select(e => e.FullName).OrderBy(n => n, System.StringComparer.Ordinal));
+                using (var stream = pst.GetEntry("INBOX/3.eml").Open())
+                    Assert.Equal("Arrived later", MimeMessage.Load(stream).Subject);
+            }
         }
 
         [Fact]

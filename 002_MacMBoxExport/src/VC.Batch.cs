@@ -157,7 +157,7 @@ namespace MacMBoxExport
                 Thread.Sleep(ConstantsDll.ONHUDL);
         }
 
-        /// <summary>Makes the folder, file or writer that one folder's messages go to.</summary>
+        /// <summary>Makes the folder, file or writer that one folder's messages go to; an earlier run's file is added to.</summary>
         void PrepareFolderOutputs(int index)
         {
             var c = Constants.class1Obj;
@@ -183,10 +183,12 @@ namespace MacMBoxExport
                 if (pstStore == null)
                 {
                     Directory.CreateDirectory(DFP);
-                    pstStore = PersonalStorage.Create(DFP + ConstantsDll.TEN + strUserEmail + ".pst", FileFormatVersion.Unicode);
+                    string pst = DFP + ConstantsDll.TEN + strUserEmail + ".pst";
+                    pstStore = File.Exists(pst) ? PersonalStorage.FromFile(pst) : PersonalStorage.Create(pst, FileFormatVersion.Unicode);
                 }
                 FolderInfo parent = slash < 0 ? pstStore.RootFolder : c.inputListFinPSTFolderInfo[c.inputListFin.IndexOf(folder.Substring(0, slash))];
-                c.inputListFinPSTFolderInfo[index] = parent.AddSubFolder(folder.Substring(slash + 1));
+                string name = folder.Substring(slash + 1);
+                c.inputListFinPSTFolderInfo[index] = parent.GetSubFolder(name) ?? parent.AddSubFolder(name);
             }
             else if (iExportType == 7)
             {
@@ -202,14 +204,14 @@ namespace MacMBoxExport
             else if (iExportType == 4)
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(target));
-                c.inputListFinMBOXFileInfo[index] = new MboxStorageWriter(target + ".mbox", false);
+                c.inputListFinMBOXFileInfo[index] = new MboxStorageWriter(target + ".mbox", true);
             }
             else if (iExportType == 8)
             {
                 // Thunderbird keeps a folder's subfolders in "<name>.sbd" beside its mbox file.
                 string file = DFP + ConstantsDll.TEN + strUserEmail + ConstantsDll.TEN + c.inputListFin[index].Replace("/", ".sbd/");
                 Directory.CreateDirectory(Path.GetDirectoryName(file));
-                c.inputListFinTBFileInfo[index] = new MboxStorageWriter(file, false);
+                c.inputListFinTBFileInfo[index] = new MboxStorageWriter(file, true);
             }
             else
             {
