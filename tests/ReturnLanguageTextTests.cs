@@ -38,6 +38,10 @@ namespace MacMBoxExport.Tests
 
             string other = "Projects";
             Assert.Equal("", localizer.ReturnLanguageText(ref other, "Norwegian"));
+
+            string inbox = "Inbox";
+            Assert.Equal("", localizer.ReturnLanguageText(ref inbox, ""));
+            Assert.Equal("Inbox", inbox);
         }
     }
 }

@@ -206,31 +206,31 @@ namespace MacMBoxExport
             }
             else if (selectedLang == "")
             {
-                if (strText.EndsWith(""))                
+                if (EndsWithName(strText, ""))                
                     strText = "Data on Index";
                 
-                else if (strText.EndsWith(""))                
+                else if (EndsWithName(strText, ""))                
                     strText = "Daily Calendar";
                 
-                else if (strText.EndsWith(""))                
+                else if (EndsWithName(strText, ""))                
                     strText = "Daily Schedule";
                 
-                else if (strText.EndsWith(""))                
+                else if (EndsWithName(strText, ""))                
                     strText = "Email";
                 
-                else if (strText.EndsWith(""))                
+                else if (EndsWithName(strText, ""))                
                     strText = "Contacts";
                 
-                else if (strText.EndsWith(""))                
+                else if (EndsWithName(strText, ""))                
                     strText = "Reminders";
                 
                 else if (strText.EndsWith("Agenda"))                
                     strText = "Calendar";
                 
-                else if (strText.EndsWith(""))                
+                else if (EndsWithName(strText, ""))                
                     strText = "Notes";
                 
-                else if (strText.EndsWith(""))                
+                else if (EndsWithName(strText, ""))                
                     strText = "Tasks";
                 
                 if (strText.ToLower().EndsWith("Data on Index".ToLower()))                
@@ -501,5 +501,8 @@ namespace MacMBoxExport
             // rewritten to English.
             return result;
         }
+
+        /// <summary>EndsWith for a folder name: an empty name, which ends every text, matches none.</summary>
+        static bool EndsWithName(string text, string name) => name.Length > 0 && text.EndsWith(name);
     }
 }
