@@ -38,7 +38,7 @@ namespace MacMBoxExport.Tests
             Assert.Contains("Total Folders Processed :3/3", log);
             Assert.Contains("Total Messages Converted : 5", log);
             Assert.Contains("Total Messages Failed : 0", log);
-            using (var db = new SqliteConnection("Data Source=/Users/exampleuser/Projects/DB/Backup.db"))
+            using (var db = new SqliteConnection("Data Source=" + Path.Combine(home, "Projects", "DB", "Backup.db")))
             {
                 db.Open();
                 var command = db.CreateCommand();
@@ -58,6 +58,36 @@ namespace MacMBoxExport.Tests
             string output = ProgramRun.Export(home, "MBOX", Dest, "user2@example.com,pass2");
 
             Assert.Contains("Alert: Export completed | user2@example.com: 0 converted, 0 failed", output);
+        }
+
+        [Fact]
+        public void AMessageThatCannotBeSavedIsCountedFailedOnce()
+        {
+            Directory.CreateDirectory(Path.Combine(Dest, "user2@example.com", "INBOX.csv"));
+
+            string output = ProgramRun.Export(home, "CSV", Dest, "user2@example.com,pass2");
+
+            Assert.Contains("Alert: Export completed | user2@example.com: 1 converted, 2 failed", output);
+        }
+
+        [Fact]
+        public void AFolderWhoseHistoryRowCannotBeWrittenLeavesTheOtherFoldersRows()
+        {
+            string db = Path.Combine(home, "Projects", "DB", "Backup.db");
+            Directory.CreateDirectory(Path.GetDirectoryName(db));
+            using (var connection = new SqliteConnection("Data Source=" + db))
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Backup.sql"))
+                    + "CREATE TRIGGER Refuse BEFORE INSERT ON FolderTable WHEN NEW.FolderName = 'INBOX' BEGIN SELECT RAISE(ABORT, 'disk full'); END;";
+                command.ExecuteNonQuery();
+
+                ProgramRun.Export(home, "MBOX", Dest, "user2@example.com,pass2");
+
+                command.CommandText = "SELECT FolderName || ' ' || LastSeq FROM FolderTable";
+                Assert.Equal("Archive 1", command.ExecuteScalar());
+            }
         }
 
         [Fact]

@@ -17,6 +17,9 @@ namespace MacMBoxExport
         /// <summary>The program's own folder: its config file and its logs.</summary>
         public static readonly string AppFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "MacMBoxExport");
 
+        /// <summary>The backup history of the user running the program, made from Backup.sql on the first run.</summary>
+        public static readonly string DatabasePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Projects", "DB", "Backup.db");
+
         public const string FOLDER_FILTER = "displayName eq '";
         public const string MSG_STR_1 = " ";
         public const string MSG_STR_13 = " in FNL.CF01";

@@ -123,16 +123,19 @@ namespace MacMBoxExport
                 CreateRowInFolderTable(record, ref lastID);
                 // Every message after the resume point counts as failed until retry exports it.
                 FailedList = Enumerable.Range(lastID + 1, Math.Max(0, total - lastID)).ToList();
-                c.FailedEMailsPerFolderCountList[index] = FailedList.Count;
-                iTotFailedEmailsCount += FailedList.Count;
+                int pending = FailedList.Count;
+                c.FailedEMailsPerFolderCountList[index] = pending;
+                iTotFailedEmailsCount += pending;
                 iTotalMessages = total;
                 c.FilteredCount = 0;
                 retry(imap, folder, 0);
                 FailedList = new List<int>(NewFailedList);
                 retry(imap, folder, c.ConvertedEMailsPerFolderCountList[index]);
-                // What the filter left out is neither failed nor converted.
-                c.FailedEMailsPerFolderCountList[index] -= c.FilteredCount;
-                iTotFailedEmailsCount -= c.FilteredCount;
+                // retry counts a message that fails again once more; each message is failed once,
+                // unless converted or left out by the filter.
+                int failed = pending - c.ConvertedEMailsPerFolderCountList[index] - c.FilteredCount;
+                iTotFailedEmailsCount += failed - c.FailedEMailsPerFolderCountList[index];
+                c.FailedEMailsPerFolderCountList[index] = failed;
                 CloseFolderOutputs(index);
 
                 // The resume point passes every message only when none failed or was left by a stop.

@@ -423,7 +423,7 @@ namespace MacMBoxExport
 										catch (Exception ex2)
 										{
 											string msg2 = string.Format(ConstantsDll.TWELVE, (object)ex2);
-											LogDll.WriteErrorLog(" " + msg + " in VC.TPR10-01");
+											LogDll.WriteErrorLog(" " + msg2 + " in VC.TPR10-01");
 										}
 										// For the TWOFIVE product type a folder is also treated as
 										// complete after 25 processed messages, even when it holds
@@ -440,11 +440,11 @@ namespace MacMBoxExport
 											BeginInvokeOnMainThread(() => { UpdateProgressBar(); });
 										}
 									}
+									// A message that could not be added stays counted as failed
+									// and skips the step below, as a failed save does in the
+									// other branches.
+									continue;
 								}
-								// This step runs even when AddMessage threw and the failed count
-								// was already raised above. A message that failed again therefore
-								// leaves the failed and converted counts moved in both directions.
-								// The same pattern repeats in the other branches.
 								try
 								{
 									// The message was counted as failed on an earlier pass, so a
@@ -596,6 +596,7 @@ namespace MacMBoxExport
 										string msg2 = string.Format(ConstantsDll.TWELVE, (object)ex2);
 										LogDll.WriteErrorLog(" " + msg2 + " in VC.TPR16");
 									}
+									continue;
 								}
 								try
 								{
@@ -663,6 +664,7 @@ namespace MacMBoxExport
 										string msg2 = string.Format(ConstantsDll.TWELVE, (object)ex2);
 										LogDll.WriteErrorLog(" " + msg2 + " in VC.TPR22");
 									}
+									continue;
 								}
 								try
 								{
@@ -715,6 +717,7 @@ namespace MacMBoxExport
 										string msg2 = string.Format(ConstantsDll.TWELVE, (object)ex2);
 										LogDll.WriteErrorLog(" " + msg2 + " in VC.TPR25");
 									}
+									continue;
 								}
 								try
 								{
@@ -785,6 +788,7 @@ namespace MacMBoxExport
 											string msg2 = string.Format(ConstantsDll.TWELVE, (object)ex2);
 											LogDll.WriteErrorLog(" " + msg2 + " in VC.TP32");
 										}
+										continue;
 									}
 									try
 									{
@@ -857,6 +861,7 @@ namespace MacMBoxExport
 												string msg2 = string.Format(ConstantsDll.TWELVE, (object)ex2);
 												LogDll.WriteErrorLog(" " + msg2 + " in VC.TP40");
 											}
+											continue;
 										}
 										try
 										{
@@ -949,6 +954,7 @@ namespace MacMBoxExport
 										string msg2 = string.Format(ConstantsDll.TWELVE, (object)ex2);
 										LogDll.WriteErrorLog(" " + msg2 + " in VC.TPR58");
 									}
+									continue;
 								}
 								try
 								{
@@ -1058,12 +1064,11 @@ namespace MacMBoxExport
 										sw.Flush();
 										iText.Html2pdf.ConverterProperties cp = new iText.Html2pdf.ConverterProperties();
 
-										FileStream H3Stream = new FileStream(path, FileMode.Open, FileAccess.Read);
-										FileStream PDFStream = new FileStream(htmlFilePath, FileMode.Create, FileAccess.Write);
-										// The file streams are not disposed here. The PDF output
-										// and the HTML input stay open until they are collected,
-										// which can block the later move or delete of the same
-										// paths.
+										// The file streams are closed on leaving this block, so
+										// the later move or delete of the same paths finds them
+										// free.
+										using FileStream H3Stream = new FileStream(path, FileMode.Open, FileAccess.Read);
+										using FileStream PDFStream = new FileStream(htmlFilePath, FileMode.Create, FileAccess.Write);
 										iText.Html2pdf.HtmlConverter.ConvertToPdf(H3Stream, PDFStream, cp);
 									}
 									catch (Exception ex)
@@ -1723,8 +1728,9 @@ namespace MacMBoxExport
 
 				}
 
-			catch
+			catch (Exception exOuter)
 			{
+				LogDll.WriteErrorLog(" " + string.Format(ConstantsDll.TWELVE, (object)exOuter) + " in VC.ThreadPR20");
 				try
 				{
 					// This catch handles errors outside the inner handlers without stopping the

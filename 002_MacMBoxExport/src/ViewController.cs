@@ -358,17 +358,19 @@ namespace MacMBoxExport
 
         /// <summary>
         /// Finds or creates the FolderTable row for one folder of one user and sets
-        /// FolderTableIndex to it. lastID is reset to 0 and only becomes nonzero when an existing
-        /// row is found, so a fresh folder starts from the beginning. Depends on RootTableIndex
+        /// FolderTableIndex to it. lastID and FolderTableIndex are reset to 0 and only become
+        /// nonzero when a row is found or made, so a fresh folder starts from the beginning and a
+        /// failed lookup leaves no other folder's row to update. Depends on RootTableIndex
         /// already set by CreateRowinRootTable; with no matching UserTable row nothing is written
         /// and the method still returns true.
         /// </summary>
         public bool CreateRowInFolderTable(FolderTableRecord obj, ref int lastID)
         {
             lastID = 0;
-            // The database must already exist at this fixed path; a missing file returns false
-            // before any connection is made, so nothing is created here.
-            string databasePath = "/Users/exampleuser/Projects/DB/Backup.db";
+            FolderTableIndex = 0;
+            // The database must already exist, made by CreateRowinRootTable; a missing file
+            // returns false before any connection is made, so nothing is created here.
+            string databasePath = Constants.DatabasePath;
             if (!File.Exists(databasePath))
                 return false;
 
@@ -474,10 +476,12 @@ namespace MacMBoxExport
                 string log = string.Format(ConstantsDll.TWELVE, ee);
                 LogDll.WriteErrorLog(" " + log + " in VC.UUT.001");
                 m_dbConnection?.Close();
+                return false;
             }
-
-            // Returns true even after a logged exception, so callers cannot tell a failed lookup
-            // from success; check FolderTableIndex and lastID instead.
+            finally
+            {
+                m_dbConnection?.Close();
+            }
             return true;
         }
 
@@ -487,7 +491,7 @@ namespace MacMBoxExport
         /// </summary>
         public bool UpdateFolderTable(FolderTableRecord obj)
         {
-            string databasePath = "/Users/exampleuser/Projects/DB/Backup.db";
+            string databasePath = Constants.DatabasePath;
             if (!File.Exists(databasePath))
                 return false;
 
@@ -531,15 +535,17 @@ namespace MacMBoxExport
         /// <summary>
         /// Finds or creates the RootTable row for this source/destination pair and the UserTable
         /// row for each listed user, filling RootTableIndex and UsersTableList. Both are cleared
-        /// first, so a false return leaves RootTableIndex at 0 and the list empty or partial.
+        /// first, so after a false return they hold only what was found before the failure.
         /// </summary>
         public bool CreateRowinRootTable(RootTableRecord obj)
         {
             UsersTableList.Clear();
             RootTableIndex = 0;
-            string databasePath = "/Users/exampleuser/Projects/DB/Backup.db";
-            if (!File.Exists(databasePath))
-                return false;
+            string databasePath = Constants.DatabasePath;
+            // The first run makes the database from the schema that ships beside the program.
+            bool newDatabase = !File.Exists(databasePath);
+            if (newDatabase)
+                Directory.CreateDirectory(Path.GetDirectoryName(databasePath));
 
             SqliteConnection m_dbConnection = null;
             try
@@ -552,6 +558,13 @@ namespace MacMBoxExport
                     {
                         LogDll.WriteErrorLog("SQLite open failed in VC.CRIT1.001");
                         return false;
+                    }
+                    if (newDatabase)
+                    {
+                        SqliteCommand oSchema = m_dbConnection.CreateCommand();
+                        oSchema.CommandText = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Backup.sql"));
+                        oSchema.ExecuteNonQuery();
+                        oSchema.Dispose();
                     }
 
                     bool rootTableRowExists = false;
@@ -747,10 +760,12 @@ namespace MacMBoxExport
             {
                 string log = string.Format(ConstantsDll.TWELVE, ee);
                 LogDll.WriteErrorLog(" " + log + " in VC.CRIT1.001");
+                return false;
             }
-
-            // Also returns true after a logged exception from the outer block, so only the
-            // explicit early returns report failure.
+            finally
+            {
+                m_dbConnection?.Close();
+            }
             return true;
         }
 
@@ -761,10 +776,9 @@ namespace MacMBoxExport
             {
                 foreach (string userT in UsersTableList)
                 {
-                    if (userT.IndexOf(UserEmail) != -1)
+                    if (userT.StartsWith(UserEmail + ConstantsDll.TWOFOUR))
                     {
-                        // Skipping Length + 1 assumes the separator is exactly one character and
-                        // that the email sits at the start of the entry.
+                        // The entry is the email, the one-character separator, then the key.
                         string sNew = userT.Substring(UserEmail.Length + 1);
                         bResult = true;
                         TableName = sNew;
