@@ -12,6 +12,7 @@ namespace MacMBoxExport.Tests
     {
         readonly string home = ProgramRun.NewHome();
         string Dest => Path.Combine(home, "out");
+        string History => Path.Combine(home, "Projects", "DB", "Backup.db");
 
         [Fact]
         public void AnAccountIsExportedToEmlFilesWithItsFoldersAndRecordedInTheHistory()
@@ -38,7 +39,7 @@ namespace MacMBoxExport.Tests
             Assert.Contains("Total Folders Processed :3/3", log);
             Assert.Contains("Total Messages Converted : 5", log);
             Assert.Contains("Total Messages Failed : 0", log);
-            using (var db = new SqliteConnection("Data Source=" + Path.Combine(home, "Projects", "DB", "Backup.db")))
+            using (var db = new SqliteConnection("Data Source=" + History))
             {
                 db.Open();
                 var command = db.CreateCommand();
@@ -73,9 +74,8 @@ namespace MacMBoxExport.Tests
         [Fact]
         public void AFolderWhoseHistoryRowCannotBeWrittenLeavesTheOtherFoldersRows()
         {
-            string db = Path.Combine(home, "Projects", "DB", "Backup.db");
-            Directory.CreateDirectory(Path.GetDirectoryName(db));
-            using (var connection = new SqliteConnection("Data Source=" + db))
+            Directory.CreateDirectory(Path.GetDirectoryName(History));
+            using (var connection = new SqliteConnection("Data Source=" + History))
             {
                 connection.Open();
                 var command = connection.CreateCommand();

@@ -475,7 +475,6 @@ namespace MacMBoxExport
             {
                 string log = string.Format(ConstantsDll.TWELVE, ee);
                 LogDll.WriteErrorLog(" " + log + " in VC.UUT.001");
-                m_dbConnection?.Close();
                 return false;
             }
             finally
