@@ -87,7 +87,7 @@ namespace MacMBoxExport
         }
 
         /// <summary>Whether the IMAP destinations take the message: at most 25 MB.</summary>
-        public bool TwoFive(Aspose.Email.MailMessage message)
+        public bool FitsImapSizeLimit(Aspose.Email.MailMessage message)
         {
             return MessageSize(message) <= 25 * 1024 * 1024;
         }

@@ -57,40 +57,40 @@ namespace MacMBoxExport
             return path;
         }
 
-        public void TwoTwo(ref string path, string dfp, string folder, string savingName, int count)
+        public void GetMsgPath(ref string path, string dfp, string folder, string savingName, int count)
         {
             path = UniquePath(dfp, folder, savingName, count, ".msg");
         }
 
-        public void TwoThree(ref MailMessage message, string path)
+        public void SaveAsMsg(ref MailMessage message, string path)
         {
             message.Save(path, SaveOptions.DefaultMsg);
         }
 
-        public void Eight(ref string path, string dfp, string savingName, string folder, int count)
+        public void GetMhtPath(ref string path, string dfp, string savingName, string folder, int count)
         {
             path = UniquePath(dfp, folder, savingName, count, ".mht");
         }
 
-        public void Nine(MailMessage message, string path)
+        public void SaveAsMht(MailMessage message, string path)
         {
             message.Save(path, SaveOptions.DefaultMhtml);
         }
 
         /// <summary>The HTML file's path, and beside it (path1) the folder for its attachments.</summary>
-        public void Ten(ref string path1, ref string path, string dfp, string savingName, string folder, int count)
+        public void GetHtmlPaths(ref string path1, ref string path, string dfp, string savingName, string folder, int count)
         {
             path = UniquePath(dfp, folder, savingName, count, ".html");
             path1 = path.Substring(0, path.Length - ".html".Length) + "_attachments";
         }
 
-        public void Eleven(MailMessage message, string path)
+        public void SaveAsHtml(MailMessage message, string path)
         {
             message.Save(path, SaveOptions.DefaultHtml);
         }
 
         /// <summary>Saves the message's attachments into the folder beside its HTML file (path1).</summary>
-        public void Twelve(string htmlPath, MapiMessage mapiMessage, MailMessage message, string path1)
+        public void SaveHtmlAttachments(string htmlPath, MapiMessage mapiMessage, MailMessage message, string path1)
         {
             foreach (Attachment attachment in message.Attachments)
                 SaveAttachment(attachment, path1);

@@ -17,7 +17,7 @@ namespace MacMBoxExport
         /// <returns>
         /// string: folder Microsoft id otherwise null on error
         /// </returns>
-        public async Task<string> CreateFolder(string folderpath, string userId)
+        public async Task<string> FindFolderId(string folderpath, string userId)
         {
             // Holds the id of the folder matched at the previous level; after the loop it is the
             // id of the deepest folder in the path.

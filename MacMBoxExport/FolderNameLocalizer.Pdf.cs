@@ -17,7 +17,7 @@ namespace MacMBoxExport
         /// The PDF's path in the folder, and this folder's working place in the temp folder: the
         /// intermediate HTML file and the folder for the message's attachments (imagesFolder).
         /// </summary>
-        public void Five(ref string imagesFolder, ref string htmlPath, string savingName, string dfp, string folder, ref string pdfPath, int index)
+        public void GetPdfPaths(ref string imagesFolder, ref string htmlPath, string savingName, string dfp, string folder, ref string pdfPath, int index)
         {
             string work = Path.Combine(Path.GetTempPath(), "MacMBoxExport-" + Environment.ProcessId, index.ToString());
             imagesFolder = Path.Combine(work, "attachments");
@@ -30,14 +30,14 @@ namespace MacMBoxExport
         /// Saves the message's attachments into imagesFolder and names them in hi (empty when it
         /// has none); newBody is the HTML that the PDF is made from.
         /// </summary>
-        public void Six(string imagesFolder, MapiMessage mapiMessage, ref string hi, MailMessage message, string path, ref string newBody)
+        public void SavePdfAttachments(string imagesFolder, MapiMessage mapiMessage, ref string hi, MailMessage message, string path, ref string newBody)
         {
             hi = string.Join(", ", message.Attachments.Select(a => Path.GetFileName(SaveAttachment(a, imagesFolder))));
             newBody = File.ReadAllText(path);
         }
 
         /// <summary>Adds each image of imagesFolder to the PDF on a page of its own.</summary>
-        public void Seven(string pdfPath, string imagesFolder)
+        public void AddImagesToPdf(string pdfPath, string imagesFolder)
         {
             string[] images = Directory.GetFiles(imagesFolder).Where(f => new[] { ".png", ".jpg", ".jpeg", ".gif", ".bmp" }.Contains(Path.GetExtension(f).ToLowerInvariant())).ToArray();
             if (images.Length == 0)
@@ -71,24 +71,24 @@ namespace MacMBoxExport
             File.Move(temp, pdfPath);
         }
 
-        public void TwoSeven(ref string name, string path)
+        public void GetDocxPath(ref string name, string path)
         {
             name = Path.ChangeExtension(path, ".docx");
         }
 
         /// <summary>The HTML file (htmlPath) as DOCX at name, its attachments into path1; 0 when it worked.</summary>
-        public int TwoEight(MapiMessage mapiMessage, string path1, MailMessage message, string htmlPath, string name)
+        public int SaveAsDocx(MapiMessage mapiMessage, string path1, MailMessage message, string htmlPath, string name)
         {
             return Convert(mapiMessage, path1, message, htmlPath, name, SaveFormat.Docx);
         }
 
-        public void TwoNine(ref string name, string path)
+        public void GetTxtPath(ref string name, string path)
         {
             name = Path.ChangeExtension(path, ".txt");
         }
 
         /// <summary>The HTML file (htmlPath) as text at name, its attachments into path1; 0 when it worked.</summary>
-        public int Thirty(MapiMessage mapiMessage, string path1, MailMessage message, string htmlPath, string name)
+        public int SaveAsTxt(MapiMessage mapiMessage, string path1, MailMessage message, string htmlPath, string name)
         {
             return Convert(mapiMessage, path1, message, htmlPath, name, SaveFormat.Text);
         }
@@ -99,7 +99,7 @@ namespace MacMBoxExport
             {
                 using (var html = File.OpenRead(htmlPath))
                     new Document(html, new HtmlLoadOptions { ResourceLoadingCallback = new HTMLCallBack() }).Save(name, format);
-                Twelve(htmlPath, mapiMessage, message, path1);
+                SaveHtmlAttachments(htmlPath, mapiMessage, message, path1);
                 return 0;
             }
             catch (Exception ex)

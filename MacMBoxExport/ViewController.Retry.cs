@@ -637,12 +637,12 @@ namespace MacMBoxExport
 									LogDll.WriteErrorLog(" " + msg + " in VC.TPR18");
 									savingName = iCurConvertedEMailsPerFolder.ToString();
 								}
-								// Type 3 builds its target path through TwoTwo and writes through
-								// TwoThree, both with the ref message.
-								Constants.class1Obj.TwoTwo(ref path, DFP, curFolderList[index], savingName, iCurConvertedEMailsPerFolder);
+								// Type 3 builds its target path through GetMsgPath and writes through
+								// SaveAsMsg, both with the ref message.
+								Constants.class1Obj.GetMsgPath(ref path, DFP, curFolderList[index], savingName, iCurConvertedEMailsPerFolder);
 								try
 								{
-									Constants.class1Obj.TwoThree(ref mailMessage, path);
+									Constants.class1Obj.SaveAsMsg(ref mailMessage, path);
 								}
 								catch (Exception ex)
 								{
@@ -746,8 +746,8 @@ namespace MacMBoxExport
 							}
 							else if (iExportType == 5 || iExportType == 6)
 							{
-								// Type 6 writes through Eight and Nine. Type 5 goes through Ten,
-								// Eleven and then Twelve, and Twelve runs after the counters have
+								// Type 6 writes through GetMhtPath and SaveAsMht. Type 5 goes through GetHtmlPaths,
+								// SaveAsHtml and then SaveHtmlAttachments, and SaveHtmlAttachments runs after the counters have
 								// already been moved to converted.
 								if (iExportType == 6)
 								{
@@ -763,10 +763,10 @@ namespace MacMBoxExport
 										LogDll.WriteErrorLog(" " + msg + " in VC.TP28");
 										savingName = iCurConvertedEMailsPerFolder.ToString();
 									}
-									Constants.class1Obj.Eight(ref path, DFP, savingName, curFolderList[index], iCurConvertedEMailsPerFolder);
+									Constants.class1Obj.GetMhtPath(ref path, DFP, savingName, curFolderList[index], iCurConvertedEMailsPerFolder);
 									try
 									{
-										Constants.class1Obj.Nine(mailMessage, path);
+										Constants.class1Obj.SaveAsMht(mailMessage, path);
 									}
 									catch (Exception ex)
 									{
@@ -832,14 +832,14 @@ namespace MacMBoxExport
 											savingName = iCurConvertedEMailsPerFolder.ToString();
 										}
 										string path1 = DFP;
-										// Ten fills in path1 and path through ref. tempFolder
-										// keeps path as it was before Eleven, so Twelve receives
+										// GetHtmlPaths fills in path1 and path through ref. tempFolder
+										// keeps path as it was before SaveAsHtml, so SaveHtmlAttachments receives
 										// the same folder.
-										Constants.class1Obj.Ten(ref path1, ref path, DFP, savingName, curFolderList[index], iCurConvertedEMailsPerFolder);
+										Constants.class1Obj.GetHtmlPaths(ref path1, ref path, DFP, savingName, curFolderList[index], iCurConvertedEMailsPerFolder);
 										string tempFolder = path;
 										try
 										{
-											Constants.class1Obj.Eleven(mailMessage, path);
+											Constants.class1Obj.SaveAsHtml(mailMessage, path);
 										}
 										catch (Exception ex)
 										{
@@ -887,7 +887,7 @@ namespace MacMBoxExport
 											string msg = string.Format(ConstantsDll.TWELVE, (object)ex);
 											LogDll.WriteErrorLog(" " + msg + " in VC.TP41");
 										}
-										Constants.class1Obj.Twelve(tempFolder, mapiMessage1, mailMessage, path1);
+										Constants.class1Obj.SaveHtmlAttachments(tempFolder, mapiMessage1, mailMessage, path1);
 									}
 									catch (Exception ex)
 									{
@@ -984,10 +984,10 @@ namespace MacMBoxExport
 							else if (iExportType == 12)
 							{
 								string imagesFolder = string.Empty;
-								string outputPdfPath = string.Empty;
+								string outputHtmlPath = string.Empty;
 								string savingName = string.Empty;
-								string tempImageOuputPath = string.Empty;
-								String htmlFilePath = "";
+								string tempHtmlPath = string.Empty;
+								String pdfFilePath = "";
 								try
 								{
 									try
@@ -1000,10 +1000,10 @@ namespace MacMBoxExport
 										LogDll.WriteErrorLog(" " + msg + " in VC.TP61");
 										savingName = iCurConvertedEMailsPerFolder.ToString();
 									}
-									// Five sets the image folder, the intermediate HTML path and
-									// the PDF path (htmlFilePath) for this message.
-									Constants.class1Obj.Five(ref imagesFolder, ref tempImageOuputPath, savingName, DFP, curFolderList[index], ref htmlFilePath, index);
-									string path = tempImageOuputPath;
+									// GetPdfPaths sets the image folder, the intermediate HTML path and
+									// the PDF path (pdfFilePath) for this message.
+									Constants.class1Obj.GetPdfPaths(ref imagesFolder, ref tempHtmlPath, savingName, DFP, curFolderList[index], ref pdfFilePath, index);
+									string path = tempHtmlPath;
 									try
 									{
 										mailMessage.BodyEncoding = Encoding.UTF8;
@@ -1049,9 +1049,9 @@ namespace MacMBoxExport
 									}
 									string Hi = String.Empty;
 									string newBody = string.Empty;
-									// Six fills Hi and newBody. A non-empty Hi is what triggers
+									// SavePdfAttachments fills Hi and newBody. A non-empty Hi is what triggers
 									// embedding the files from imagesFolder into the PDF below.
-									Constants.class1Obj.Six(imagesFolder, mapiMessage1, ref Hi, mailMessage, path, ref newBody);
+									Constants.class1Obj.SavePdfAttachments(imagesFolder, mapiMessage1, ref Hi, mailMessage, path, ref newBody);
 
 									// htmlFileStream1 is opened over the bytes of newBody and is
 									// used only by the Aspose.Words fallback, which rewinds it. The
@@ -1068,7 +1068,7 @@ namespace MacMBoxExport
 										// the later move or delete of the same paths finds them
 										// free.
 										using FileStream H3Stream = new FileStream(path, FileMode.Open, FileAccess.Read);
-										using FileStream PDFStream = new FileStream(htmlFilePath, FileMode.Create, FileAccess.Write);
+										using FileStream PDFStream = new FileStream(pdfFilePath, FileMode.Create, FileAccess.Write);
 										iText.Html2pdf.HtmlConverter.ConvertToPdf(H3Stream, PDFStream, cp);
 									}
 									catch (Exception ex)
@@ -1081,16 +1081,16 @@ namespace MacMBoxExport
 											// If iText fails, any partial PDF is deleted, and
 											// Aspose.Words renders the same HTML into the same
 											// path.
-											if (System.IO.File.Exists(htmlFilePath))
+											if (System.IO.File.Exists(pdfFilePath))
 											{
-												System.IO.File.Delete(htmlFilePath);
+												System.IO.File.Delete(pdfFilePath);
 											}
 											Aspose.Words.Loading.HtmlLoadOptions LoadOptions1 = new Aspose.Words.Loading.HtmlLoadOptions();
 											LoadOptions1.ResourceLoadingCallback = new HTMLCallBack();
 											htmlFileStream1.Position = 0;
 											Aspose.Words.Document doc = new Aspose.Words.Document(htmlFileStream1, LoadOptions1);
 											doc.ResourceLoadingCallback = new HTMLCallBack();
-											doc.Save(htmlFilePath, Aspose.Words.SaveFormat.Pdf);
+											doc.Save(pdfFilePath, Aspose.Words.SaveFormat.Pdf);
 										}
 										catch (Exception ex2)
 										{
@@ -1099,10 +1099,10 @@ namespace MacMBoxExport
 										}
 									}
 
-									// The last four characters of htmlFilePath (its extension) are
+									// The last four characters of pdfFilePath (its extension) are
 									// removed to build a temporary sibling path with
 									// ConstantsDll.FIVETWO.
-									string tempstring = htmlFilePath.Remove(htmlFilePath.Length - 4);
+									string tempstring = pdfFilePath.Remove(pdfFilePath.Length - 4);
 									tempstring = tempstring + ConstantsDll.FIVETWO;
 
 									if (!bPDFFlag)
@@ -1116,7 +1116,7 @@ namespace MacMBoxExport
 												// imagesFolder attached under its file name. The
 												// original is then deleted and the temporary file
 												// moved into its place.
-												iText.Kernel.Pdf.PdfReader reader = new iText.Kernel.Pdf.PdfReader(htmlFilePath);
+												iText.Kernel.Pdf.PdfReader reader = new iText.Kernel.Pdf.PdfReader(pdfFilePath);
 												iText.Kernel.Pdf.PdfWriter writer = new iText.Kernel.Pdf.PdfWriter(tempstring, new iText.Kernel.Pdf.WriterProperties().SetPdfVersion(iText.Kernel.Pdf.PdfVersion.PDF_2_0));
 												iText.Kernel.Pdf.PdfDocument pdfDoc = new iText.Kernel.Pdf.PdfDocument(reader, writer);
 												new iText.Layout.Document(pdfDoc);
@@ -1130,8 +1130,8 @@ namespace MacMBoxExport
 												}
 												pdfDoc.Close();
 
-												System.IO.File.Delete(htmlFilePath);
-												System.IO.File.Move(tempstring, htmlFilePath);
+												System.IO.File.Delete(pdfFilePath);
+												System.IO.File.Move(tempstring, pdfFilePath);
 												System.IO.File.Delete(tempstring);
 											}
 										}
@@ -1145,9 +1145,9 @@ namespace MacMBoxExport
 									{
 										try
 										{
-											// With bPDFFlag set, Seven handles the images for the
+											// With bPDFFlag set, AddImagesToPdf handles the images for the
 											// PDF instead of the attachment step above.
-											Constants.class1Obj.Seven(htmlFilePath, imagesFolder);
+											Constants.class1Obj.AddImagesToPdf(pdfFilePath, imagesFolder);
 										}
 										catch (Exception ex)
 										{
@@ -1161,7 +1161,7 @@ namespace MacMBoxExport
 									{
 										try
 										{
-											Constants.class1Obj.WaterMarkPdf(htmlFilePath);
+											Constants.class1Obj.WaterMarkPdf(pdfFilePath);
 										}
 										catch (Exception ex)
 										{
@@ -1203,7 +1203,7 @@ namespace MacMBoxExport
 										System.IO.File.Delete(path);
 									}
 
-									outputPdfPath = path;
+									outputHtmlPath = path;
 									foreach (var FilePath in System.IO.Directory.EnumerateFiles(imagesFolder, "*.*", SearchOption.TopDirectoryOnly))
 									{
 										System.IO.File.Delete(FilePath);
@@ -1213,12 +1213,12 @@ namespace MacMBoxExport
 								{
 									string msg = string.Format(ConstantsDll.TWELVE, (object)ex);
 									LogDll.WriteErrorLog(" " + msg + " in VC.TPR82");
-									// outputPdfPath is set only after the HTML cleanup, and it
+									// outputHtmlPath is set only after the HTML cleanup, and it
 									// points at the HTML path. An error earlier in this branch
 									// leaves it empty, so nothing is deleted here.
-									if (System.IO.File.Exists(outputPdfPath))
+									if (System.IO.File.Exists(outputHtmlPath))
 									{
-										System.IO.File.Delete(outputPdfPath);
+										System.IO.File.Delete(outputHtmlPath);
 									}
 								}
 							}
@@ -1300,11 +1300,11 @@ namespace MacMBoxExport
 
 										try
 										{
-											// For IMAP-to-IMAP types, TwoFive checks the message
+											// For IMAP-to-IMAP types, FitsImapSizeLimit checks the message
 											// before it is appended. A false result counts as a
 											// failure and skips the append, but the loop still
 											// exits through the break.
-											flag = Constants.class1Obj.TwoFive(mailMessage);
+											flag = Constants.class1Obj.FitsImapSizeLimit(mailMessage);
 											if (flag == false)
 											{
 												List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
@@ -1439,11 +1439,11 @@ namespace MacMBoxExport
 										savingName = iCurConvertedEMailsPerFolder.ToString();
 									}
 									string path1 = DFP;
-									Constants.class1Obj.Ten(ref path1, ref path, DFP, savingName, curFolderList[index], iCurConvertedEMailsPerFolder);
+									Constants.class1Obj.GetHtmlPaths(ref path1, ref path, DFP, savingName, curFolderList[index], iCurConvertedEMailsPerFolder);
 									string tempFolder = path;
 									try
 									{
-										Constants.class1Obj.Eleven(mailMessage, path);
+										Constants.class1Obj.SaveAsHtml(mailMessage, path);
 									}
 									catch (Exception ex)
 									{
@@ -1466,15 +1466,15 @@ namespace MacMBoxExport
 											LogDll.WriteErrorLog(" " + msg2 + " in VC.1.132");
 										}
 									}
-									string pstFileName = "";
-									// Type 10 builds the PST file name through TwoSeven and
-									// creates it through TwoEight. A return code of 0 means
+									string outputFileName = "";
+									// Type 10 builds the DOCX file name through GetDocxPath and
+									// creates it through SaveAsDocx. A return code of 0 means
 									// success.
-									Constants.class1Obj.TwoSeven(ref pstFileName, path);
-									int createPSTFileReturnCode = Constants.class1Obj.TwoEight(mapiMessage1, path1, mailMessage, tempFolder, pstFileName);
+									Constants.class1Obj.GetDocxPath(ref outputFileName, path);
+									int convertReturnCode = Constants.class1Obj.SaveAsDocx(mapiMessage1, path1, mailMessage, tempFolder, outputFileName);
 									try
 									{
-										if (createPSTFileReturnCode == 0)
+										if (convertReturnCode == 0)
 										{
 											try
 											{
@@ -1556,11 +1556,11 @@ namespace MacMBoxExport
 										savingName = iCurConvertedEMailsPerFolder.ToString();
 									}
 									string path1 = DFP;
-									Constants.class1Obj.Ten(ref path1, ref path, DFP, savingName, curFolderList[index], iCurConvertedEMailsPerFolder);
+									Constants.class1Obj.GetHtmlPaths(ref path1, ref path, DFP, savingName, curFolderList[index], iCurConvertedEMailsPerFolder);
 									string tempFolder = path;
 									try
 									{
-										Constants.class1Obj.Eleven(mailMessage, path);
+										Constants.class1Obj.SaveAsHtml(mailMessage, path);
 									}
 									catch (Exception ex)
 									{
@@ -1583,14 +1583,14 @@ namespace MacMBoxExport
 											LogDll.WriteErrorLog(" " + msg2 + " in VC.1.142");
 										}
 									}
-									string pstFileName = "";
-									// Type 11 follows the same steps as type 10, with TwoNine and
-									// Thirty.
-									Constants.class1Obj.TwoNine(ref pstFileName, path);
-									int createPSTFileReturnCode = Constants.class1Obj.Thirty(mapiMessage1, path1, mailMessage, tempFolder, pstFileName);
+									string outputFileName = "";
+									// Type 11 follows the same steps as type 10, with GetTxtPath and
+									// SaveAsTxt.
+									Constants.class1Obj.GetTxtPath(ref outputFileName, path);
+									int convertReturnCode = Constants.class1Obj.SaveAsTxt(mapiMessage1, path1, mailMessage, tempFolder, outputFileName);
 									try
 									{
-										if (createPSTFileReturnCode == 0)
+										if (convertReturnCode == 0)
 										{
 											try
 											{

@@ -25,21 +25,21 @@ namespace MacMBoxExport.Tests
         [Fact]
         public async Task ANestedPathGivesTheIdOfItsLastFolder()
         {
-            Assert.Equal("inbox-projects-2024", await helper.CreateFolder("Inbox/Projects/2024", User));
-            Assert.Equal("inbox-o-brien", await helper.CreateFolder("Inbox/O'Brien", User));
+            Assert.Equal("inbox-projects-2024", await helper.FindFolderId("Inbox/Projects/2024", User));
+            Assert.Equal("inbox-o-brien", await helper.FindFolderId("Inbox/O'Brien", User));
         }
 
         [Fact]
         public async Task AMissingSegmentGivesNull()
         {
-            Assert.Null(await helper.CreateFolder("Inbox/Nowhere/2024", User));
+            Assert.Null(await helper.FindFolderId("Inbox/Nowhere/2024", User));
         }
 
         [Fact]
         public async Task AnExpiredTokenIsRefreshedAndTheLookupTriedAgain()
         {
             await Task.Delay(TimeSpan.FromSeconds(6));
-            Assert.Equal("inbox-projects-2024", await helper.CreateFolder("Inbox/Projects/2024", User));
+            Assert.Equal("inbox-projects-2024", await helper.FindFolderId("Inbox/Projects/2024", User));
         }
 
         [Fact]
@@ -47,7 +47,7 @@ namespace MacMBoxExport.Tests
         {
             ConstantsDll.clientSecret = "wrong";
             await Task.Delay(TimeSpan.FromSeconds(6));
-            Assert.Null(await helper.CreateFolder("Inbox/Projects/2024", User));
+            Assert.Null(await helper.FindFolderId("Inbox/Projects/2024", User));
         }
 
         [Fact]

@@ -29,13 +29,13 @@ static class GraphExample
         }
 
         string path = "Inbox/Projects/2024";
-        string id = helper.CreateFolder(path, ConstantsDll.userId).Result;
+        string id = helper.FindFolderId(path, ConstantsDll.userId).Result;
         Console.WriteLine($"{path}: id {id}");
         foreach (var message in helper.GetMailFromFolders(id).Result.Value)
             Console.WriteLine($"  {message.Subject}");
 
         Console.WriteLine("Waiting for the token to expire...");
         Thread.Sleep(TimeSpan.FromSeconds(6));
-        Console.WriteLine($"{path} after the token expired: id {helper.CreateFolder(path, ConstantsDll.userId).Result}");
+        Console.WriteLine($"{path} after the token expired: id {helper.FindFolderId(path, ConstantsDll.userId).Result}");
     }
 }
