@@ -64,7 +64,6 @@ namespace MacMBoxExport
 					// writers, folder names). It is read from iForIndex at the start of each
 					// iteration, so it reflects whatever folder that field holds at that moment.
 					int index = iForIndex;
-					int num = tempIndex;
 					MailMessage mailMessage = null;
 					MailBee.Mime.MailMessage mm = null;
 
@@ -80,12 +79,7 @@ namespace MacMBoxExport
 							++iTotFailedEmailsCount;
 							try
 							{
-								List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-								int index1 = index;
-								int num1 = index1;
-								int num2 = failedEmailsPerFolderCountList[index1];
-								int num3 = num2 + 1;
-								failedEmailsPerFolderCountList[num1] = num3;
+								++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 								NewFailedList.Add(i);
 								BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 							}
@@ -140,12 +134,7 @@ namespace MacMBoxExport
 						++iTotFailedEmailsCount;
 						try
 						{
-							List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-							int index1 = index;
-							int num1 = index1;
-							int num2 = failedEmailsPerFolderCountList[index1];
-							int num3 = num2 + 1;
-							failedEmailsPerFolderCountList[num1] = num3;
+							++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 							NewFailedList.Add(i);
 							BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 						}
@@ -202,12 +191,7 @@ namespace MacMBoxExport
 						++iTotFailedEmailsCount;
 						try
 						{
-							List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-							int index1 = index;
-							int num1 = index1;
-							int num2 = failedEmailsPerFolderCountList[index1];
-							int num3 = num2 + 1;
-							failedEmailsPerFolderCountList[num1] = num3;
+							++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 							NewFailedList.Add(i);
 							BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 						}
@@ -317,12 +301,7 @@ namespace MacMBoxExport
 									++iTotFailedEmailsCount;
 									try
 									{
-										List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-										int index1 = index;
-										int num1 = index1;
-										int num3 = failedEmailsPerFolderCountList[index1];
-										int num2 = num3 + 1;
-										failedEmailsPerFolderCountList[num1] = num2;
+										++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 										BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 									}
 									catch (Exception ex)
@@ -347,12 +326,7 @@ namespace MacMBoxExport
 
 								try
 								{
-									List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-									int index1 = index;
-									int num1 = index1;
-									int num2 = failedEmailsPerFolderCountList[index1];
-									int num3 = num2 + 1;
-									failedEmailsPerFolderCountList[num1] = num3;
+									++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 									BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 								}
 								catch (Exception ex2)
@@ -375,12 +349,7 @@ namespace MacMBoxExport
 									LogDll.WriteErrorLog(" " + msg + " in VC.TPR09");
 									try
 									{
-										List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-										int index1 = index;
-										int num1 = index1;
-										int num2 = convertedEmailsPerFolderCountList[index1];
-										int num3 = num2 + 1;
-										convertedEmailsPerFolderCountList[num1] = num3;
+										++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 										++iTotFailedEmailsCount;
 
 										BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
@@ -450,20 +419,10 @@ namespace MacMBoxExport
 									// The message was counted as failed on an earlier pass, so a
 									// success moves one unit from failed to converted. The folder
 									// total stays balanced as a result.
-									List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-									int index1 = index;
-									int num1 = index1;
-									int num2 = failedEmailsPerFolderCountList[index1];
-									int num3 = num2 - 1;
-									failedEmailsPerFolderCountList[num1] = num3;
+									--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 									--iTotFailedEmailsCount;
 
-									List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-									int index2 = index;
-									int num4 = index2;
-									int num5 = convertedEmailsPerFolderCountList[index2];
-									int num6 = num5 + 1;
-									convertedEmailsPerFolderCountList[num4] = num6;
+									++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 									++iTotConvertedEmailsCount;
 									BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 								}
@@ -582,12 +541,7 @@ namespace MacMBoxExport
 									LogDll.WriteErrorLog(" " + msg + " in VC.TPR15");
 									try
 									{
-										List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-										int index1 = index;
-										int num1 = index1;
-										int num2 = convertedEmailsPerFolderCountList[index1];
-										int num3 = num2 + 1;
-										convertedEmailsPerFolderCountList[num1] = num3;
+										++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 										++iTotFailedEmailsCount;
 										BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 									}
@@ -600,20 +554,10 @@ namespace MacMBoxExport
 								}
 								try
 								{
-									List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-									int index1 = index;
-									int num1 = index1;
-									int num2 = failedEmailsPerFolderCountList[index1];
-									int num3 = num2 - 1;
-									failedEmailsPerFolderCountList[num1] = num3;
+									--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 									--iTotFailedEmailsCount;
 
-									List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-									int index2 = index;
-									int num4 = index2;
-									int num5 = convertedEmailsPerFolderCountList[index2];
-									int num6 = num5 + 1;
-									convertedEmailsPerFolderCountList[num4] = num6;
+									++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 									++iTotConvertedEmailsCount;
 									BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 								}
@@ -650,12 +594,7 @@ namespace MacMBoxExport
 									LogDll.WriteErrorLog(" " + msg + " in VC.TPR21");
 									try
 									{
-										List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-										int index1 = index;
-										int num1 = index1;
-										int num2 = convertedEmailsPerFolderCountList[index1];
-										int num3 = num2 + 1;
-										convertedEmailsPerFolderCountList[num1] = num3;
+										++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 										++iTotFailedEmailsCount;
 										BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 									}
@@ -668,20 +607,10 @@ namespace MacMBoxExport
 								}
 								try
 								{
-									List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-									int index1 = index;
-									int num1 = index1;
-									int num2 = failedEmailsPerFolderCountList[index1];
-									int num3 = num2 - 1;
-									failedEmailsPerFolderCountList[num1] = num3;
+									--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 									--iTotFailedEmailsCount;
 
-									List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-									int index2 = index;
-									int num4 = index2;
-									int num5 = convertedEmailsPerFolderCountList[index2];
-									int num6 = num5 + 1;
-									convertedEmailsPerFolderCountList[num4] = num6;
+									++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 									++iTotConvertedEmailsCount;
 									BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 								}
@@ -703,12 +632,7 @@ namespace MacMBoxExport
 									LogDll.WriteErrorLog(" " + msg + " in VC.TPR24");
 									try
 									{
-										List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-										int index1 = index;
-										int num1 = index1;
-										int num2 = convertedEmailsPerFolderCountList[index1];
-										int num3 = num2 + 1;
-										convertedEmailsPerFolderCountList[num1] = num3;
+										++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 										++iTotFailedEmailsCount;
 										BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 									}
@@ -721,20 +645,10 @@ namespace MacMBoxExport
 								}
 								try
 								{
-									List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-									int index1 = index;
-									int num1 = index1;
-									int num2 = failedEmailsPerFolderCountList[index1];
-									int num3 = num2 - 1;
-									failedEmailsPerFolderCountList[num1] = num3;
+									--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 									--iTotFailedEmailsCount;
 
-									List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-									int index2 = index;
-									int num4 = index2;
-									int num5 = convertedEmailsPerFolderCountList[index2];
-									int num6 = num5 + 1;
-									convertedEmailsPerFolderCountList[num4] = num6;
+									++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 									++iTotConvertedEmailsCount;
 									BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 								}
@@ -774,12 +688,7 @@ namespace MacMBoxExport
 										LogDll.WriteErrorLog(" " + msg + " in VC.TP31");
 										try
 										{
-											List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-											int index1 = index;
-											int num1 = index1;
-											int num2 = convertedEmailsPerFolderCountList[index1];
-											int num3 = num2 + 1;
-											convertedEmailsPerFolderCountList[num1] = num3;
+											++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 											++iTotFailedEmailsCount;
 											BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 										}
@@ -792,20 +701,10 @@ namespace MacMBoxExport
 									}
 									try
 									{
-										List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-										int index1 = index;
-										int num1 = index1;
-										int num2 = failedEmailsPerFolderCountList[index1];
-										int num3 = num2 - 1;
-										failedEmailsPerFolderCountList[num1] = num3;
+										--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 										--iTotFailedEmailsCount;
 
-										List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-										int index2 = index;
-										int num4 = index2;
-										int num5 = convertedEmailsPerFolderCountList[index2];
-										int num6 = num5 + 1;
-										convertedEmailsPerFolderCountList[num4] = num6;
+										++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 										++iTotConvertedEmailsCount;
 										BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 									}
@@ -847,12 +746,7 @@ namespace MacMBoxExport
 											LogDll.WriteErrorLog(" " + msg + " in VC.TP39");
 											try
 											{
-												List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-												int index1 = index;
-												int num1 = index1;
-												int num2 = convertedEmailsPerFolderCountList[index1];
-												int num3 = num2 + 1;
-												convertedEmailsPerFolderCountList[num1] = num3;
+												++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 												++iTotFailedEmailsCount;
 												BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 											}
@@ -865,20 +759,10 @@ namespace MacMBoxExport
 										}
 										try
 										{
-											List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-											int index1 = index;
-											int num1 = index1;
-											int num2 = failedEmailsPerFolderCountList[index1];
-											int num3 = num2 - 1;
-											failedEmailsPerFolderCountList[num1] = num3;
+											--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 											--iTotFailedEmailsCount;
 
-											List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-											int index2 = index;
-											int num4 = index2;
-											int num5 = convertedEmailsPerFolderCountList[index2];
-											int num6 = num5 + 1;
-											convertedEmailsPerFolderCountList[num4] = num6;
+											++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 											++iTotConvertedEmailsCount;
 											BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 										}
@@ -940,12 +824,7 @@ namespace MacMBoxExport
 									LogDll.WriteErrorLog(" " + msg + " in VC.TPR57");
 									try
 									{
-										List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-										int index1 = index;
-										int num1 = index1;
-										int num2 = convertedEmailsPerFolderCountList[index1];
-										int num3 = num2 + 1;
-										convertedEmailsPerFolderCountList[num1] = num3;
+										++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 										++iTotFailedEmailsCount;
 										BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 									}
@@ -958,20 +837,10 @@ namespace MacMBoxExport
 								}
 								try
 								{
-									List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-									int index1 = index;
-									int num1 = index1;
-									int num2 = failedEmailsPerFolderCountList[index1];
-									int num3 = num2 - 1;
-									failedEmailsPerFolderCountList[num1] = num3;
+									--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 									--iTotFailedEmailsCount;
 
-									List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-									int index2 = index;
-									int num4 = index2;
-									int num5 = convertedEmailsPerFolderCountList[index2];
-									int num6 = num5 + 1;
-									convertedEmailsPerFolderCountList[num4] = num6;
+									++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 									++iTotConvertedEmailsCount;
 									BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 								}
@@ -1019,12 +888,7 @@ namespace MacMBoxExport
 
 										try
 										{
-											List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-											int index1 = index;
-											int num1 = index1;
-											int num2 = convertedEmailsPerFolderCountList[index1];
-											int num3 = num2 + 1;
-											convertedEmailsPerFolderCountList[num1] = num3;
+											++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 											++iTotFailedEmailsCount;
 											BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 										}
@@ -1171,20 +1035,10 @@ namespace MacMBoxExport
 									}
 									try
 									{
-										List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-										int index1 = index;
-										int num1 = index1;
-										int num2 = failedEmailsPerFolderCountList[index1];
-										int num3 = num2 - 1;
-										failedEmailsPerFolderCountList[num1] = num3;
+										--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 										--iTotFailedEmailsCount;
 
-										List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-										int index2 = index;
-										int num4 = index2;
-										int num5 = convertedEmailsPerFolderCountList[index2];
-										int num6 = num5 + 1;
-										convertedEmailsPerFolderCountList[num4] = num6;
+										++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 										++iTotConvertedEmailsCount;
 										BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 									}
@@ -1233,20 +1087,10 @@ namespace MacMBoxExport
 											((MboxStorageWriter)Constants.class1Obj.inputListFinTBFileInfo[index]).WriteMessage(mailMessage);
 											try
 											{
-												List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-												int index1 = index;
-												int num1 = index1;
-												int num2 = failedEmailsPerFolderCountList[index1];
-												int num3 = num2 - 1;
-												failedEmailsPerFolderCountList[num1] = num3;
+												--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 												--iTotFailedEmailsCount;
 
-												List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-												int index2 = index;
-												int num4 = index2;
-												int num5 = convertedEmailsPerFolderCountList[index2];
-												int num6 = num5 + 1;
-												convertedEmailsPerFolderCountList[num4] = num6;
+												++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 												++iTotConvertedEmailsCount;
 												BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 											}
@@ -1262,12 +1106,7 @@ namespace MacMBoxExport
 											LogDll.WriteErrorLog(" " + msg + " in VC.TPR85");
 											try
 											{
-												List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-												int index1 = index;
-												int num1 = index1;
-												int num2 = convertedEmailsPerFolderCountList[index1];
-												int num3 = num2 + 1;
-												convertedEmailsPerFolderCountList[num1] = num3;
+												++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 												++iTotFailedEmailsCount;
 												BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 											}
@@ -1307,12 +1146,7 @@ namespace MacMBoxExport
 											flag = Constants.class1Obj.FitsImapSizeLimit(mailMessage);
 											if (flag == false)
 											{
-												List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-												int index1 = index;
-												int num1 = index1;
-												int num2 = failedEmailsPerFolderCountList[index1];
-												int num3 = num2 + 1;
-												failedEmailsPerFolderCountList[num1] = num3;
+												++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 												++iTotFailedEmailsCount;
 												BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 											}
@@ -1323,12 +1157,7 @@ namespace MacMBoxExport
 											LogDll.WriteErrorLog(" " + msg + " in VC.TPR89");
 											try
 											{
-												List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-												int index1 = index;
-												int num1 = index1;
-												int num2 = convertedEmailsPerFolderCountList[index1];
-												int num3 = num2 + 1;
-												convertedEmailsPerFolderCountList[num1] = num3;
+												++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 												++iTotFailedEmailsCount;
 												BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 											}
@@ -1356,20 +1185,10 @@ namespace MacMBoxExport
 
 													try
 													{
-														List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-														int index1 = index;
-														int num1 = index1;
-														int num2 = failedEmailsPerFolderCountList[index1];
-														int num3 = num2 - 1;
-														failedEmailsPerFolderCountList[num1] = num3;
+														--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 														--iTotFailedEmailsCount;
 
-														List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-														int index2 = index;
-														int num4 = index2;
-														int num5 = convertedEmailsPerFolderCountList[index2];
-														int num6 = num5 + 1;
-														convertedEmailsPerFolderCountList[num4] = num6;
+														++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 														++iTotConvertedEmailsCount;
 														BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 													}
@@ -1399,12 +1218,7 @@ namespace MacMBoxExport
 												if (IMAPAppendAlertReturnFlag == 1)
 												{
 													++iTotFailedEmailsCount;
-													List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-													int index1 = index;
-													int num1 = index1;
-													int num2 = failedEmailsPerFolderCountList[index1];
-													int num3 = num2 + 1;
-													failedEmailsPerFolderCountList[num1] = num3;
+													++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 													break;
 												}
 											}
@@ -1451,12 +1265,7 @@ namespace MacMBoxExport
 										LogDll.WriteErrorLog(" " + msg + " in VC.1.131");
 										try
 										{
-											List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-											int index1 = index;
-											int num1 = index1;
-											int num2 = convertedEmailsPerFolderCountList[index1];
-											int num3 = num2 + 1;
-											convertedEmailsPerFolderCountList[num1] = num3;
+											++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 											++iTotFailedEmailsCount;
 											BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 										}
@@ -1480,12 +1289,7 @@ namespace MacMBoxExport
 											{
 												--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 												--iTotFailedEmailsCount;
-												List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-												int index1 = index;
-												int num1 = index1;
-												int num2 = convertedEmailsPerFolderCountList[index1];
-												int num3 = num2 + 1;
-												convertedEmailsPerFolderCountList[num1] = num3;
+												++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 												++iTotConvertedEmailsCount;
 												BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 											}
@@ -1497,12 +1301,7 @@ namespace MacMBoxExport
 										}
 										else
 										{
-											List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-											int index1 = index;
-											int num1 = index1;
-											int num2 = failedEmailsPerFolderCountList[index1];
-											int num3 = num2 + 1;
-											failedEmailsPerFolderCountList[num1] = num3;
+											++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 											++iTotFailedEmailsCount;
 											BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 										}
@@ -1513,12 +1312,7 @@ namespace MacMBoxExport
 										LogDll.WriteErrorLog(" " + msg + " in VC.1.134");
 										try
 										{
-											List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-											int index1 = index;
-											int num1 = index1;
-											int num2 = convertedEmailsPerFolderCountList[index1];
-											int num3 = num2 + 1;
-											convertedEmailsPerFolderCountList[num1] = num3;
+											++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 											++iTotFailedEmailsCount;
 											BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 										}
@@ -1568,12 +1362,7 @@ namespace MacMBoxExport
 										LogDll.WriteErrorLog(" " + msg + " in VC.1.141");
 										try
 										{
-											List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-											int index1 = index;
-											int num1 = index1;
-											int num2 = convertedEmailsPerFolderCountList[index1];
-											int num3 = num2 + 1;
-											convertedEmailsPerFolderCountList[num1] = num3;
+											++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 											++iTotFailedEmailsCount;
 											BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 										}
@@ -1596,12 +1385,7 @@ namespace MacMBoxExport
 											{
 												--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 												--iTotFailedEmailsCount;
-												List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-												int index1 = index;
-												int num1 = index1;
-												int num2 = convertedEmailsPerFolderCountList[index1];
-												int num3 = num2 + 1;
-												convertedEmailsPerFolderCountList[num1] = num3;
+												++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 												++iTotConvertedEmailsCount;
 												BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 											}
@@ -1613,12 +1397,7 @@ namespace MacMBoxExport
 										}
 										else
 										{
-											List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-											int index1 = index;
-											int num1 = index1;
-											int num2 = failedEmailsPerFolderCountList[index1];
-											int num3 = num2 + 1;
-											failedEmailsPerFolderCountList[num1] = num3;
+											++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 											++iTotFailedEmailsCount;
 											BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 										}
@@ -1629,12 +1408,7 @@ namespace MacMBoxExport
 										LogDll.WriteErrorLog(" " + msg + " in VC.1.144");
 										try
 										{
-											List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-											int index1 = index;
-											int num1 = index1;
-											int num2 = convertedEmailsPerFolderCountList[index1];
-											int num3 = num2 + 1;
-											convertedEmailsPerFolderCountList[num1] = num3;
+											++Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 											++iTotFailedEmailsCount;
 											BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 										}
@@ -1668,20 +1442,10 @@ namespace MacMBoxExport
 
 									try
 									{
-										List<int> failedEmailsPerFolderCountList = Constants.class1Obj.FailedEMailsPerFolderCountList;
-										int index1 = index;
-										int num1 = index1;
-										int num2 = failedEmailsPerFolderCountList[index1];
-										int num3 = num2 - 1;
-										failedEmailsPerFolderCountList[num1] = num3;
+										--Constants.class1Obj.FailedEMailsPerFolderCountList[index];
 										--iTotFailedEmailsCount;
 
-										List<int> convertedEmailsPerFolderCountList = Constants.class1Obj.ConvertedEMailsPerFolderCountList;
-										int index2 = index;
-										int num4 = index2;
-										int num5 = convertedEmailsPerFolderCountList[index2];
-										int num6 = num5 + 1;
-										convertedEmailsPerFolderCountList[num4] = num6;
+										++Constants.class1Obj.ConvertedEMailsPerFolderCountList[index];
 										++iTotConvertedEmailsCount;
 										BeginInvokeOnMainThread(() => { UpdateExportStatus(); });
 									}
