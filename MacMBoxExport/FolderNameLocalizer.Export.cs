@@ -149,24 +149,25 @@ namespace MacMBoxExport
         }
 
         /// <summary>
-        /// Whether the message passes the filters that are on. Their meanings: byDate (T3C11) sent
-        /// between the two dates, whole days; bySender (T3C12) the sender holds the text; c13 the
-        /// subject holds the subject text; c14 at least the size, c15 at most the size (sizeUnit 0
-        /// KB, 1 MB); c16 has attachments; c17 the sender does not hold the text; c18 the subject
-        /// does not hold the subject text. Texts are compared ignoring case. A message left out is
-        /// counted in FilteredCount.
+        /// Whether the message passes the filters that are on, each named with its window check box:
+        /// byDate (T3C11) sent between the two dates, whole days; bySender (T3C12) the sender holds
+        /// the text; bySubject (T3C13) the subject holds the subject text; byMinSize (T3C14) at
+        /// least the size, byMaxSize (T3C15) at most the size (sizeUnit 0 KB, 1 MB); byAttachments
+        /// (T3C16) has attachments; notBySender (T3C17) the sender does not hold the text;
+        /// notBySubject (T3C18) the subject does not hold the subject text. Texts are compared
+        /// ignoring case. A message left out is counted in FilteredCount.
         /// </summary>
-        public bool CheckMessageSave(MailMessage message, bool byDate, DateTime from, DateTime to, bool bySender, string sender, bool c13, bool c14, bool c15, bool c16, bool c17, bool c18, string subject, double size, int sizeUnit)
+        public bool CheckMessageSave(MailMessage message, bool byDate, DateTime from, DateTime to, bool bySender, string sender, bool bySubject, bool byMinSize, bool byMaxSize, bool byAttachments, bool notBySender, bool notBySubject, string subject, double size, int sizeUnit)
         {
             bool senderHas = message.From.ToString().IndexOf(sender, StringComparison.OrdinalIgnoreCase) >= 0;
             bool subjectHas = message.Subject.IndexOf(subject, StringComparison.OrdinalIgnoreCase) >= 0;
-            long bytes = c14 || c15 ? MessageSize(message) : 0;
+            long bytes = byMinSize || byMaxSize ? MessageSize(message) : 0;
             double limit = size * (sizeUnit == 1 ? 1024 * 1024 : 1024);
             bool save = (!byDate || (message.Date.Date >= from.Date && message.Date.Date <= to.Date))
-                && (!bySender || senderHas) && (!c17 || !senderHas)
-                && (!c13 || subjectHas) && (!c18 || !subjectHas)
-                && (!c14 || bytes >= limit) && (!c15 || bytes <= limit)
-                && (!c16 || message.Attachments.Count > 0);
+                && (!bySender || senderHas) && (!notBySender || !senderHas)
+                && (!bySubject || subjectHas) && (!notBySubject || !subjectHas)
+                && (!byMinSize || bytes >= limit) && (!byMaxSize || bytes <= limit)
+                && (!byAttachments || message.Attachments.Count > 0);
             if (!save)
                 FilteredCount++;
             return save;

@@ -14,8 +14,8 @@ namespace MacMBoxExport.Tests
             => MailMessage.Load(new MemoryStream(Encoding.UTF8.GetBytes($"From: {from}\r\nTo: user1@example.com\r\nSubject: {subject}\r\nDate: {date}\r\nContent-Type: text/plain\r\n\r\n{body}\r\n")));
 
         bool Passes(MailMessage m, bool byDate = false, DateTime from = default, DateTime to = default, bool bySender = false, string sender = "",
-            bool c13 = false, bool c14 = false, bool c15 = false, bool c16 = false, bool c17 = false, bool c18 = false, string subject = "", double size = 0, int unit = 0)
-            => helper.CheckMessageSave(m, byDate, from, to, bySender, sender, c13, c14, c15, c16, c17, c18, subject, size, unit);
+            bool bySubject = false, bool byMinSize = false, bool byMaxSize = false, bool byAttachments = false, bool notBySender = false, bool notBySubject = false, string subject = "", double size = 0, int unit = 0)
+            => helper.CheckMessageSave(m, byDate, from, to, bySender, sender, bySubject, byMinSize, byMaxSize, byAttachments, notBySender, notBySubject, subject, size, unit);
 
         [Fact]
         public void TheDateRangeTakesWholeDays()
@@ -32,26 +32,26 @@ namespace MacMBoxExport.Tests
             var m = Message("Quarterly REPORT");
             Assert.True(Passes(m, bySender: true, sender: "CAROL"));
             Assert.False(Passes(m, bySender: true, sender: "bob"));
-            Assert.False(Passes(m, c17: true, sender: "example.net"));
-            Assert.True(Passes(m, c13: true, subject: "report"));
-            Assert.False(Passes(m, c18: true, subject: "report"));
-            Assert.False(Passes(m, bySender: true, sender: "carol", c13: true, subject: "invoice"));
+            Assert.False(Passes(m, notBySender: true, sender: "example.net"));
+            Assert.True(Passes(m, bySubject: true, subject: "report"));
+            Assert.False(Passes(m, notBySubject: true, subject: "report"));
+            Assert.False(Passes(m, bySender: true, sender: "carol", bySubject: true, subject: "invoice"));
         }
 
         [Fact]
         public void TheSizeBoundsCountInTheChosenUnit()
         {
             var m = Message("Big", body: new string('x', 3000));
-            Assert.True(Passes(m, c14: true, size: 2));
-            Assert.False(Passes(m, c15: true, size: 2));
-            Assert.False(Passes(m, c14: true, size: 1, unit: 1));
-            Assert.True(Passes(m, c15: true, size: 1, unit: 1));
+            Assert.True(Passes(m, byMinSize: true, size: 2));
+            Assert.False(Passes(m, byMaxSize: true, size: 2));
+            Assert.False(Passes(m, byMinSize: true, size: 1, unit: 1));
+            Assert.True(Passes(m, byMaxSize: true, size: 1, unit: 1));
         }
 
         [Fact]
         public void OnlyMessagesWithAttachmentsPassTheAttachmentFilter()
         {
-            Assert.False(Passes(Message("Plain"), c16: true));
+            Assert.False(Passes(Message("Plain"), byAttachments: true));
             Assert.True(Passes(Message("Plain")));
         }
 
